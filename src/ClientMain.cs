@@ -5,12 +5,7 @@ using Config;
 using Client.Data;
 using Client.GameMain;
 using norleTia.Audio;
-using norleTia.FirewallManager;
 using norleTia.Platform;
-using norleTia.SimpleLuaEngine;
-using norleTia.UserInterface.Theme;
-using norleTia.Utilities;
-using UI.Logical.UIBase;
 using UnityAssetEx.Export;
 using UnityEngine;
 using Utility.Export;
@@ -108,7 +103,7 @@ public class ClientMain : Common.Singleton<ClientMain>
         if (bSuccess)
         {
             //进入主菜单
-            GameStateManager.singleton.ChangeGameState(Client.Common.EnumGameState.MENU_SHOW);
+            GameStateManager.singleton.ChangeGameState(Client.Common.EnumGameState.EGS_LOGIN);
 
         }
         else

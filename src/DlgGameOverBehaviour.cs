@@ -21,6 +21,13 @@ public class DlgGameOverBehaviour : DlgBehaviourBase
             this.waitForText = WidgetFactory.CreateWidget<IXUILabel>();
         }
         
+        this.m_Input_Name = (object)GetUIObject("Input_Name") as IXUIInput;
+        if (null == (object)this.m_Input_Name)
+        {
+            Debug.Log("Input_Name is null!");
+            this.m_Input_Name = WidgetFactory.CreateWidget<IXUIInput>();
+        }
+
         this.m_Label_killValue = (object)GetUIObject("Panel/Sprite_Kill/txtKills") as IXUILabel;
         if (null == (object)this.m_Label_killValue)
         {
@@ -42,11 +49,11 @@ public class DlgGameOverBehaviour : DlgBehaviourBase
             this.m_Label_Level = WidgetFactory.CreateWidget<IXUILabel>();
         }
 
-        this.m_ProgressBar_Exp = (object)GetUIObject("Panel/Sprite_BackGround/Panel_Level/ProgressBar_Exp") as IXUIProgressBar;
+        this.m_ProgressBar_Exp = (object)GetUIObject("Panel/Sprite_BackGround/Panel_Level/ProgressBar_Exp") as IXUIProgress;
         if (null == (object)this.m_ProgressBar_Exp)
         {
             Debug.Log("Panel/Sprite_BackGround/Panel_Level/ProgressBar_Exp is null!");
-            this.m_ProgressBar_Exp = WidgetFactory.CreateWidget<IXUIProgressBar>();
+            this.m_ProgressBar_Exp = WidgetFactory.CreateWidget<IXUIProgress>();
         }
 
         this.m_Button_Play = (object)GetUIObject("Panel/Button_Play") as IXUIButton;
@@ -123,10 +130,11 @@ public class DlgGameOverBehaviour : DlgBehaviourBase
     /// Declared as IXUIObject, so label-specific calls need a cast.
     /// </summary>
     public IXUIObject waitForText;
+    public IXUIInput m_Input_Name = null;
     public IXUILabel m_Label_killValue = null;
     public IXUILabel m_Label_PointValue = null;
     public IXUILabel m_Label_Level = null;
-    public IXUIProgressBar m_ProgressBar_Exp = null;
+    public IXUIProgress m_ProgressBar_Exp = null;
 
     public IXUIButton m_Button_Play = null;
 	public IXUIButton m_Button_Like = null;

@@ -2,19 +2,9 @@ using System;
 using Common;
 using Client.GameMain;
 using Client.Data;
-using norleTia.SimpleLuaEngine;
-using UI.Logical.UIBase;
 using Client.UI;
-using UI.Logical.UIRenderLogic;
-using UI.Logical.UIData;
-using UI.PlayerInfo;
-using UI.ChatSystem;
-using UI.BackPack;
-using UI.Common;
 using norleTia.Platform;
 using UnityEngine;
-using UI;
-using Client.Effect;
 using Client.Plane;
 using Effect;
 
@@ -89,7 +79,7 @@ public class InputManager : Singleton<InputManager>
     void OnUpdateMouse()
     {
         // Requires a main camera and the IN_GAME state; otherwise mouse input is ignored.
-        if (null == Camera.main || ClientMain.singleton.EGameState!= Client.Common.EnumGameState.IN_GAME) return;
+        if (null == Camera.main || ClientMain.singleton.EGameState!= Client.Common.EnumGameState.EGS_GAMEMAIN) return;
         if (!UIManager.singleton.IsAnyTouchInUI)
         {
         }

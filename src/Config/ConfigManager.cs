@@ -175,6 +175,7 @@ namespace Config
             string strConfigFile = "config/config.xml";
 
             LoadXml(strConfigFile);
+            m_log.Debug(string.Format("PlaneAICount:{0} ItemSpeed:{1} ItemHP:{2} ScreenRatio:{3}", m_ConfigData.PlaneAICount, m_ConfigData.ItemSpeed, m_ConfigData.ItemHP, m_ConfigData.ScreenRatio));
 
             PlaneManager.singleton.LoadConfig();
             Client.Item.ItemManager.singleton.LoadConfig();

@@ -7,6 +7,29 @@ namespace Game
 	/// </summary>
 	public class DataItem : IDynamicData
 	{
+		/// <summary>
+		/// Item ids of the weapons, the Id column of the item table.
+		/// </summary>
+		public enum DataItem_ID
+		{
+			BULLET = 101,
+			MISSILE = 102,
+			LASER = 103,
+			CANISTER = 104,
+			BOMB = 105,
+			IMPULSE = 106,
+			SUPERLASER = 107,
+		}
+
+		/// <summary>
+		/// What an item is, the Type column of the item table.
+		/// </summary>
+		public enum DataItem_SubType
+		{
+			WEAPON = 1,
+			DRUG = 2,
+		}
+
 		private int _id;
 		public int Id { get { return _id; } private set { _id = value; } }
 

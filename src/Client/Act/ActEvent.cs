@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Client.Effect;
 using UnityEngine;
 using Client.GameMain;
-using UI.Data;
 using Client.Data;
 using Client.Plane;
 using Client.Bullet;
-using Client.Audio;
 using Random = UnityEngine.Random;
 using Client.Common;
 

@@ -78,7 +78,7 @@ namespace Client.Bullet
             {
                 return;
             }
-            PlaneBase planeBase = Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
+            PlaneBase planeBase = global::Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
             if (!(null == planeBase))
             {
                 planeBase.Del(behaviour);
@@ -101,7 +101,7 @@ namespace Client.Bullet
                 return;
             }
 
-            PlaneBase emitPlane = Common.Singleton<PlaneManager>.singleton.GetPlane(bulletBehaviour.PlaneId);
+            PlaneBase emitPlane = global::Common.Singleton<PlaneManager>.singleton.GetPlane(bulletBehaviour.PlaneId);
             if (emitPlane == null || emitPlane.IsError)
             {
                 return;
@@ -126,13 +126,13 @@ namespace Client.Bullet
                 emitPlane.OnKillEnemy(targetPlane);
                 if (targetPlane.Role)
                 {
-                    Common.Singleton<PlaneRole>.singleton.OnBeKill(emitPlane);
+                    global::Common.Singleton<PlaneRole>.singleton.OnBeKill(emitPlane);
                 }
             }
 
             Vector3 vec2 = bulletBehaviour.Direction;
             // The shot is not returned to the pool here, so it keeps travelling after a hit.
-            Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, vec2);
+            global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, vec2);
         }
 
         static string m_strBulletModelPath = "Model/Weapon/Bullet/ImpulseBullet";

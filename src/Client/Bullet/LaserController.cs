@@ -69,12 +69,12 @@ namespace Client.Bullet
                         m_plane.OnKillEnemy(plane);
                         if (plane.Role)
                         {
-                            Common.Singleton<PlaneRole>.singleton.OnBeKill(m_plane);
+                            global::Common.Singleton<PlaneRole>.singleton.OnBeKill(m_plane);
                         }
                     }
 
                     Vector3 vec2 = new Vector3(vec2Direction.x, vec2Direction.y, 0f);
-                    Common.Singleton<BulletEffectController>.singleton.ShotOnce(plane.RealPos3D, vec2);
+                    global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(plane.RealPos3D, vec2);
                 }
             }
             // The beam visual is spawned after damage is dealt. It only shows the shot.

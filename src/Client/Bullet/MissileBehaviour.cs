@@ -1,5 +1,4 @@
 using UnityEngine;
-using Client.Enemy;
 using Client.Plane;
 
 namespace Client.Bullet
@@ -38,7 +37,7 @@ namespace Client.Bullet
             }
             Vector3 vec2Direction = m_vec2Direction;
             float nRotation = 0f;
-            PlaneBase planeTarget = Common.Singleton<PlaneManager>.singleton.GetPlane(TargetPlaneId);
+            PlaneBase planeTarget = global::Common.Singleton<PlaneManager>.singleton.GetPlane(TargetPlaneId);
             if (planeTarget != null && !planeTarget.IsError && !planeTarget.IsDead)
             {
                 // The cone test measures from the launch point, not the current position, so the

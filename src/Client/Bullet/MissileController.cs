@@ -65,7 +65,7 @@ namespace Client.Bullet
         {
             uint targetId = 0;
             float fdistance = ShotDistance;
-            List<PlaneBase> listTarget = Common.Singleton<PlaneManager>.singleton.ListAllPlane;
+            List<PlaneBase> listTarget = global::Common.Singleton<PlaneManager>.singleton.ListAllPlane;
             for(int i = 0; i < listTarget.Count; i++)
             {
                 PlaneBase plane = listTarget[i];
@@ -114,7 +114,7 @@ namespace Client.Bullet
                 return;
             }
 
-            PlaneBase emitPlane = Common.Singleton<PlaneManager>.singleton.GetPlane(bulletBehaviour.PlaneId);
+            PlaneBase emitPlane = global::Common.Singleton<PlaneManager>.singleton.GetPlane(bulletBehaviour.PlaneId);
             if(emitPlane == null || emitPlane.IsError)
             {
                 return;
@@ -136,12 +136,12 @@ namespace Client.Bullet
                 emitPlane.OnKillEnemy(targetPlane);
                 if (targetPlane.Role)
                 {
-                    Common.Singleton<PlaneRole>.singleton.OnBeKill(emitPlane);
+                    global::Common.Singleton<PlaneRole>.singleton.OnBeKill(emitPlane);
                 }
             }
 
             Vector3 vec2 = bulletBehaviour.Direction;
-            Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, vec2);
+            global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, vec2);
             // Unlike the pulse shot, a missile is consumed by its first hit.
             DeleteBullet(bulletBehaviour);
         }

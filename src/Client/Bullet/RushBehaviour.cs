@@ -1,6 +1,5 @@
 using Client.Plane;
 using UnityEngine;
-using Client.Enemy;
 
 namespace Client.Bullet
 {
@@ -29,7 +28,7 @@ namespace Client.Bullet
         {
             // The owner is looked up by id each frame, so the effect ends as soon as the plane
             // disappears.
-            PlaneBase plane = Common.Singleton<PlaneManager>.singleton.GetPlane(PlaneId);
+            PlaneBase plane = global::Common.Singleton<PlaneManager>.singleton.GetPlane(PlaneId);
 
             float fDistanceThisUpdate = m_fSpeed * Time.deltaTime;
             m_fDistance -= fDistanceThisUpdate;

@@ -70,7 +70,7 @@ namespace Client.Bullet
             {
                 return;
             }
-            PlaneBase planeBase = Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
+            PlaneBase planeBase = global::Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
             if (!(null == planeBase))
             {
                 planeBase.Del(behaviour);

@@ -2,7 +2,7 @@ namespace Client.Data
 {
   using System;
   using System.IO;
-  using Common;
+  using global::Common;
   using norleTia.Platform;
   using UnityEngine;
   using XLog = Utility.XLog;

@@ -1,6 +1,6 @@
 namespace Client.GameMain
 {
-	using Client.Effect;
+	using Effect;
 	using global::Common;
 	using UnityEngine;
 

@@ -1,17 +1,12 @@
 using System.Collections.Generic;
-using Client.Effect;
 using Client.Plane;
 using Client.UI;
 using Client.UI.UICommon;
 using Common;
-using Common.ResSys;
 using Config;
 using Game;
-using Network;
-using UI.Common;
 using UnityEngine;
 using Utility.Export;
-using Utility.Math;
 
 namespace Client.Item
 {

@@ -1,5 +1,4 @@
 using System;
-using norleTia.UI;
 using Common;
 using System.Collections;
 using norleTia.Platform;

@@ -4,6 +4,7 @@ using Common;
 using UnityEngine;
 using Utility.Export;
 using Client.Plane;
+using UtilityTool;
 
 namespace Client.Scene
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Client.Common;
 using Client.Data;
 using Client.Plane;
-using Client.UI.Command;
 using Client.UI.UICommon;
 using Config;
 using Common;
@@ -57,7 +56,7 @@ namespace Client.UI
             UserOptions.Singleton.PlaneId = (int)FixedValue.DefaultPlaneIDCanUsed;
             UserOptions.Singleton.UserId = name;
             UserOptions.Singleton.SaveUserConfig();
-            ClientMain.singleton.ChangeGameState(EnumGameState.Game);
+            ClientMain.singleton.ChangeGameState(EnumGameState.EGS_GAMEMAIN);
 
             PluginToolWrapper.singleton.LogBehaviour((int)EnumBehaviourType.P_SuccessLogin);
             return true;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Client.Common;
 using Client.Plane;
 using Client.UI;
-using Client.UI.Command;
 using Client.UI.UICommon;
 using Utility.Export;
 using Config;
@@ -210,7 +209,7 @@ namespace Client.UI
             AudioManager.singleton.Play(ConfigManager.singleton.MyConfigData.Music_Btn);
             string name = UserOptions.Singleton.UserId;
             PlaneRole.singleton.Name = name;
-            ClientMain.singleton.ChangeGameState(EnumGameState.Game);
+            ClientMain.singleton.ChangeGameState(EnumGameState.EGS_GAMEMAIN);
             return true;
         }
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Client.UI;
-using Client.UI.Command;
 using Client.UI.UICommon;
 using Common;
 using norleTia;

@@ -37,6 +37,9 @@ namespace Client.UI.UICommon
         eDlgType_GameMain = 2,
         eDlgType_GameOver = 4,
 
+        // Not bound to a game state: shown and hidden by hand.
+        Hide = 0x01000000,
+
         eDlgType_AllState = 0x00FFFFFF
     }
 }

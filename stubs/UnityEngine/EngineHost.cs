@@ -1,0 +1,597 @@
+// Part of the stand-in for the Unity engine: the frame loop that the host drives, Time, Input and Screen.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        static readonly List<GameObject> s_objects = new List<GameObject>();
+        static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Collider2D> s_colliders = new List<Collider2D>();
+        internal static readonly List<Camera> s_cameras = new List<Camera>();
+        static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+        static readonly List<Object> s_destroyQueue = new List<Object>();
+        static readonly List<string> s_levels = new List<string>();
+        static string s_pendingLevel;
+        static bool s_inFrame;
+        static bool s_inEndOfFrame;
+        static double s_nextFixedTime;
+        static int s_mainThread;
+        static bool s_quitRequested;
+
+        // Resets the whole engine, as a fresh start of the player would.
+        public static void Init(string dataPath, string persistentDataPath, int screenWidth = 1280, int screenHeight = 720)
+        {
+            s_mainThread = Environment.CurrentManagedThreadId;
+            foreach (GameObject go in s_objects) MarkDestroyed(go);
+            s_objects.Clear();
+            s_behaviours.Clear();
+            s_colliders.Clear();
+            s_cameras.Clear();
+            s_coroutines.Clear();
+            s_destroyQueue.Clear();
+            s_levels.Clear();
+            s_pendingLevel = null;
+            s_inFrame = false;
+            s_inEndOfFrame = false;
+            s_nextFixedTime = 0.0;
+            s_quitRequested = false;
+
+            Physics2D.Reset();
+            Resources.Reset();
+            LayerMask.Reset();
+            Input.Reset();
+            Time.Reset();
+            Debug.Reset();
+            Random.Reseed();
+            Social.Reset();
+            Application.Reset(dataPath, persistentDataPath);
+            Screen.Set(screenWidth, screenHeight);
+            if (!string.IsNullOrEmpty(persistentDataPath)) Directory.CreateDirectory(persistentDataPath);
+        }
+
+        // One frame: Start, fixed steps (FixedUpdate, then 2D physics), Update, coroutines,
+        // LateUpdate, end-of-frame coroutines, then destruction and level loading.
+        public static void RunFrame(float deltaTime)
+        {
+            if (deltaTime < 0f) deltaTime = 0f;
+            s_inFrame = true;
+            try
+            {
+                Debug.FlushThreaded();
+                Input.BeginFrame();
+                Time.BeginFrame(deltaTime);
+                RunStarts();
+                while (s_nextFixedTime <= Time.GameTime)
+                {
+                    Time.EnterFixedStep(s_nextFixedTime);
+                    Send("FixedUpdate");
+                    Physics2D.Step();
+                    Time.LeaveFixedStep();
+                    s_nextFixedTime += Time.fixedDeltaTime;
+                }
+                RunStarts();
+                Send("Update");
+                ResumeCoroutines(false);
+                Send("LateUpdate");
+                s_inEndOfFrame = true;
+                ResumeCoroutines(true);
+            }
+            finally
+            {
+                Time.LeaveFixedStep();
+                s_inEndOfFrame = false;
+                s_inFrame = false;
+            }
+            while (s_destroyQueue.Count > 0)
+            {
+                Object[] queued = s_destroyQueue.ToArray();
+                s_destroyQueue.Clear();
+                foreach (Object o in queued) DestroyNow(o);
+            }
+            if (s_pendingLevel != null)
+            {
+                string level = s_pendingLevel;
+                s_pendingLevel = null;
+                LoadLevelNow(level);
+            }
+            Compact();
+        }
+
+        public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+
+        public static void SetPointer(Vector2 screenPos) { Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0f); }
+
+        public static void SetMouseButton(int button, bool down) { Input.SetMouseButton(button, down); }
+
+        // The player is being closed: OnApplicationQuit, then every object is destroyed
+        // (OnDisable, OnDestroy).
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in s_behaviours.ToArray())
+            {
+                if (!b.m_destroyed && b.m_awoken && b.m_gameObject.activeInHierarchy) Messages.Call(b, "OnApplicationQuit", null);
+            }
+            foreach (GameObject root in Roots) DestroyNow(root);
+            Compact();
+        }
+
+        public static bool QuitRequested { get { return s_quitRequested; } }
+
+        // The scene's root game objects, oldest first.
+        public static IList<GameObject> Roots
+        {
+            get
+            {
+                List<GameObject> roots = new List<GameObject>();
+                foreach (GameObject go in s_objects)
+                {
+                    if (!go.m_destroyed && (object)go.transform.m_parent == null) roots.Add(go);
+                }
+                return roots;
+            }
+        }
+
+        internal static void RequestQuit() { s_quitRequested = true; }
+
+        internal static bool OnMainThread
+        {
+            get { return s_mainThread == 0 || Environment.CurrentManagedThreadId == s_mainThread; }
+        }
+
+        internal static void Register(GameObject go) { s_objects.Add(go); }
+
+        internal static void RegisterComponent(Component c)
+        {
+            if (c is MonoBehaviour) s_behaviours.Add((MonoBehaviour)c);
+            else if (c is Collider2D) s_colliders.Add((Collider2D)c);
+            else if (c is Camera) s_cameras.Add((Camera)c);
+        }
+
+        static void RunStarts()
+        {
+            foreach (MonoBehaviour b in s_behaviours.ToArray())
+            {
+                if (b.m_started || !b.m_awoken || b.m_destroyed || !b.m_enabled || !b.m_gameObject.activeInHierarchy) continue;
+                b.m_started = true;
+                Messages.Call(b, "Start", null);
+            }
+        }
+
+        static void Send(string message)
+        {
+            foreach (MonoBehaviour b in s_behaviours.ToArray())
+            {
+                if (b.m_destroyed || !b.m_started || !b.m_enabled || !b.m_gameObject.activeInHierarchy) continue;
+                Messages.Call(b, message, null);
+            }
+        }
+
+        static void Compact()
+        {
+            s_objects.RemoveAll(o => o.m_destroyed);
+            s_behaviours.RemoveAll(b => b.m_destroyed);
+            s_colliders.RemoveAll(c => c.m_destroyed);
+            s_cameras.RemoveAll(c => c.m_destroyed);
+            s_coroutines.RemoveAll(c => c.m_done);
+        }
+
+        // ---- destruction ----
+
+        internal static void Destroy(Object obj)
+        {
+            if ((object)obj == null || obj.m_destroyed) return;
+            if (!OnMainThread)
+            {
+                Debug.LogError("Destroy can only be called from the main thread.");
+                return;
+            }
+            if (obj.m_isAsset)
+            {
+                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+                return;
+            }
+            if (obj is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                return;
+            }
+            if (s_inFrame)
+            {
+                if (!s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
+                return;
+            }
+            DestroyNow(obj);
+        }
+
+        static void DestroyNow(Object obj)
+        {
+            if (obj.m_destroyed) return;
+            GameObject go = obj as GameObject;
+            Component c = obj as Component;
+            if ((object)go != null)
+            {
+                if (go.activeInHierarchy) go.DeactivateTree();
+                SendOnDestroy(go);
+                MarkDestroyed(go);
+                Transform t = go.transform;
+                if ((object)t.m_parent != null) t.m_parent.m_children.Remove(t);
+            }
+            else if ((object)c != null)
+            {
+                Behaviour b = c as Behaviour;
+                if ((object)b != null) b.Deactivate();
+                MonoBehaviour mb = c as MonoBehaviour;
+                if ((object)mb != null)
+                {
+                    if (mb.m_awoken) Messages.Call(mb, "OnDestroy", null);
+                    StopCoroutines(mb, null);
+                }
+                c.m_destroyed = true;
+                c.m_gameObject.m_components.Remove(c);
+            }
+            else
+            {
+                obj.m_destroyed = true;
+            }
+        }
+
+        static void SendOnDestroy(GameObject go)
+        {
+            foreach (Component c in go.m_components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if ((object)mb == null || mb.m_destroyed) continue;
+                if (mb.m_awoken) Messages.Call(mb, "OnDestroy", null);
+                StopCoroutines(mb, null);
+            }
+            foreach (Transform child in go.transform.m_children.ToArray()) SendOnDestroy(child.m_gameObject);
+        }
+
+        static void MarkDestroyed(GameObject go)
+        {
+            go.m_destroyed = true;
+            foreach (Component c in go.m_components) c.m_destroyed = true;
+            foreach (Transform child in go.transform.m_children) MarkDestroyed(child.m_gameObject);
+        }
+
+        // ---- levels ----
+
+        internal static void RequestLevel(string name)
+        {
+            if (s_inFrame) s_pendingLevel = name;
+            else LoadLevelNow(name);
+        }
+
+        // Levels are numbered in the order they are first loaded, from 1; the host's scene is 0.
+        static void LoadLevelNow(string name)
+        {
+            foreach (GameObject root in Roots)
+            {
+                if (!root.m_keepOnLoad) DestroyNow(root);
+            }
+            int index = s_levels.IndexOf(name);
+            if (index < 0)
+            {
+                s_levels.Add(name);
+                index = s_levels.Count - 1;
+            }
+            Application.loadedLevelName = name;
+            foreach (MonoBehaviour b in s_behaviours.ToArray())
+            {
+                if (!b.m_destroyed && b.m_awoken && b.m_gameObject.activeInHierarchy)
+                    Messages.Call(b, "OnLevelWasLoaded", new object[] { index + 1 });
+            }
+            Compact();
+        }
+
+        // ---- coroutines ----
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (routine == null)
+            {
+                Debug.LogError("StartCoroutine was given a null routine.");
+                return null;
+            }
+            if (owner.m_destroyed || !owner.m_gameObject.m_inScene || !owner.m_gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            Coroutine c = new Coroutine();
+            c.m_owner = owner;
+            c.m_routine = routine;
+            s_coroutines.Add(c);
+            Step(c);
+            return c;
+        }
+
+        internal static void StopCoroutine(Coroutine c)
+        {
+            c.m_done = true;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (Coroutine c in s_coroutines)
+            {
+                if ((object)c.m_owner == owner && (routine == null || c.m_routine == routine)) c.m_done = true;
+            }
+        }
+
+        // Runs the routine up to its next yield and records what it waits for.
+        static void Step(Coroutine c)
+        {
+            while (true)
+            {
+                bool more;
+                try
+                {
+                    more = c.m_routine.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    more = false;
+                }
+                if (c.m_done) return;
+                if (!more)
+                {
+                    c.m_done = true;
+                    ResumeWaiters(c);
+                    return;
+                }
+                object y = c.m_routine.Current;
+                int frame = Time.frameCount;
+                if (y is WaitForSeconds)
+                {
+                    c.m_wait = Coroutine.Wait.Seconds;
+                    c.m_resumeTime = Time.GameTime + ((WaitForSeconds)y).m_seconds;
+                    c.m_resumeFrame = frame + 1;
+                }
+                else if (y is WaitForEndOfFrame)
+                {
+                    c.m_wait = Coroutine.Wait.EndOfFrame;
+                    c.m_resumeFrame = (s_inFrame && !s_inEndOfFrame) ? frame : frame + 1;
+                }
+                else if (y is Coroutine || y is IEnumerator)
+                {
+                    Coroutine inner = y as Coroutine;
+                    if (inner == null) inner = StartCoroutine(c.m_owner, (IEnumerator)y);
+                    if (inner == null || inner.m_done)
+                    {
+                        if (c.m_done) return;
+                        continue;
+                    }
+                    c.m_wait = Coroutine.Wait.Routine;
+                    c.m_waitFor = inner;
+                }
+                else
+                {
+                    c.m_wait = Coroutine.Wait.NextFrame;
+                    c.m_resumeFrame = frame + 1;
+                }
+                return;
+            }
+        }
+
+        // A routine that waits for another one goes on as soon as that one ends.
+        static void ResumeWaiters(Coroutine finished)
+        {
+            foreach (Coroutine w in s_coroutines.ToArray())
+            {
+                if (!w.m_done && w.m_wait == Coroutine.Wait.Routine && (object)w.m_waitFor == finished) Step(w);
+            }
+        }
+
+        static void ResumeCoroutines(bool endOfFrame)
+        {
+            int frame = Time.frameCount;
+            foreach (Coroutine c in s_coroutines.ToArray())
+            {
+                if (c.m_done) continue;
+                MonoBehaviour owner = c.m_owner;
+                if (owner.m_destroyed || !owner.m_gameObject.activeInHierarchy)
+                {
+                    c.m_done = true;
+                    continue;
+                }
+                bool ready;
+                switch (c.m_wait)
+                {
+                    case Coroutine.Wait.EndOfFrame:
+                        ready = endOfFrame && frame >= c.m_resumeFrame;
+                        break;
+                    case Coroutine.Wait.Seconds:
+                        ready = !endOfFrame && frame >= c.m_resumeFrame && Time.GameTime >= c.m_resumeTime;
+                        break;
+                    case Coroutine.Wait.Routine:
+                        ready = !endOfFrame && c.m_waitFor.m_done;
+                        break;
+                    default:
+                        ready = !endOfFrame && frame >= c.m_resumeFrame;
+                        break;
+                }
+                if (ready) Step(c);
+            }
+        }
+    }
+
+    public static class Time
+    {
+        static double s_time;
+        static double s_unscaledTime;
+        static double s_fixedTime;
+        static float s_deltaTime;
+        static float s_unscaledDeltaTime;
+        static float s_timeScale = 1f;
+        static float s_fixedDeltaTime = 0.02f;
+        static bool s_inFixedStep;
+        static int s_frameCount;
+        static readonly Stopwatch s_clock = Stopwatch.StartNew();
+
+        // Game time; inside FixedUpdate it is the time of the fixed step.
+        public static float time { get { return (float)(s_inFixedStep ? s_fixedTime : s_time); } }
+        public static float deltaTime { get { return s_inFixedStep ? s_fixedDeltaTime : s_deltaTime; } }
+        public static float unscaledTime { get { return (float)s_unscaledTime; } }
+        public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
+        public static int frameCount { get { return s_frameCount; } }
+        public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
+
+        public static float timeScale
+        {
+            get { return s_timeScale; }
+            set
+            {
+                if (value < 0f || float.IsNaN(value))
+                {
+                    Debug.LogError("Time.timeScale is out of range. The value must be 0 or more.");
+                    return;
+                }
+                s_timeScale = value;
+            }
+        }
+
+        public static float fixedDeltaTime
+        {
+            get { return s_fixedDeltaTime; }
+            set
+            {
+                if (!(value > 0f))
+                {
+                    Debug.LogError("Time.fixedDeltaTime must be more than 0.");
+                    return;
+                }
+                s_fixedDeltaTime = value;
+            }
+        }
+
+        internal static double GameTime { get { return s_time; } }
+        internal static double UnscaledTimeExact { get { return s_unscaledTime; } }
+
+        internal static void Reset()
+        {
+            s_time = 0.0;
+            s_unscaledTime = 0.0;
+            s_fixedTime = 0.0;
+            s_deltaTime = 0f;
+            s_unscaledDeltaTime = 0f;
+            s_timeScale = 1f;
+            s_fixedDeltaTime = 0.02f;
+            s_inFixedStep = false;
+            s_frameCount = 0;
+            s_clock.Restart();
+        }
+
+        internal static void BeginFrame(float dt)
+        {
+            s_frameCount++;
+            s_unscaledDeltaTime = dt;
+            s_unscaledTime += dt;
+            s_deltaTime = dt * s_timeScale;
+            s_time += s_deltaTime;
+        }
+
+        internal static void EnterFixedStep(double fixedTime)
+        {
+            s_inFixedStep = true;
+            s_fixedTime = fixedTime;
+        }
+
+        internal static void LeaveFixedStep()
+        {
+            s_inFixedStep = false;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+    }
+
+    public static class Input
+    {
+        // Which buttons are held, and which went down or up since the previous frame.
+        sealed class Buttons<T>
+        {
+            readonly HashSet<T> m_held = new HashSet<T>();
+            readonly HashSet<T> m_pendingDown = new HashSet<T>();
+            readonly HashSet<T> m_pendingUp = new HashSet<T>();
+            readonly HashSet<T> m_down = new HashSet<T>();
+            readonly HashSet<T> m_up = new HashSet<T>();
+
+            public bool Held(T b) { return m_held.Contains(b); }
+            public bool Down(T b) { return m_down.Contains(b); }
+            public bool Up(T b) { return m_up.Contains(b); }
+
+            public void Set(T b, bool down)
+            {
+                if (down && m_held.Add(b)) m_pendingDown.Add(b);
+                else if (!down && m_held.Remove(b)) m_pendingUp.Add(b);
+            }
+
+            // What changed since the last frame is what Down/Up report during this one.
+            public void BeginFrame()
+            {
+                m_down.Clear();
+                m_down.UnionWith(m_pendingDown);
+                m_pendingDown.Clear();
+                m_up.Clear();
+                m_up.UnionWith(m_pendingUp);
+                m_pendingUp.Clear();
+            }
+        }
+
+        static Buttons<KeyCode> s_keys = new Buttons<KeyCode>();
+        static Buttons<int> s_mouse = new Buttons<int>();
+
+        public static Vector3 mousePosition { get; internal set; }
+
+        public static bool GetKey(KeyCode key) { return s_keys.Held(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_keys.Down(key); }
+        public static bool GetKeyUp(KeyCode key) { return s_keys.Up(key); }
+        public static bool GetMouseButton(int button) { return s_mouse.Held(button); }
+        public static bool GetMouseButtonDown(int button) { return s_mouse.Down(button); }
+        public static bool GetMouseButtonUp(int button) { return s_mouse.Up(button); }
+
+        internal static void SetKey(KeyCode key, bool down) { s_keys.Set(key, down); }
+        internal static void SetMouseButton(int button, bool down) { s_mouse.Set(button, down); }
+
+        internal static void BeginFrame()
+        {
+            s_keys.BeginFrame();
+            s_mouse.BeginFrame();
+        }
+
+        internal static void Reset()
+        {
+            s_keys = new Buttons<KeyCode>();
+            s_mouse = new Buttons<int>();
+            mousePosition = Vector3.zero;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1280;
+        public static int height { get; private set; } = 720;
+
+        internal static void Set(int w, int h)
+        {
+            width = w;
+            height = h;
+        }
+    }
+}
