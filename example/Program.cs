@@ -52,10 +52,10 @@ public static class Program
         {
             if (!Run(strLine.Trim()))
             {
-                break;
+                return 0;
             }
         }
-        EngineHost.Quit();
+        Run("quit");
         return 0;
     }
 
@@ -89,14 +89,14 @@ public static class Program
         GameObject sceneRoot = new GameObject("SceneRoot");
         sceneRoot.transform.localScale = Vector3.one / 320f;
         s_gameEntry = new GameObject("GameEntry");
-        s_gameEntry.transform.parent = sceneRoot.transform;
+        s_gameEntry.transform.SetParent(sceneRoot.transform, false);
         foreach (string strName in new string[] { "Planes", "Bullets", "Items", "Stars" })
         {
-            new GameObject(strName).transform.parent = sceneRoot.transform;
+            new GameObject(strName).transform.SetParent(sceneRoot.transform, false);
         }
         GameObject mainCamera = new GameObject("Main Camera");
         mainCamera.tag = "MainCamera";
-        mainCamera.transform.parent = sceneRoot.transform;
+        mainCamera.transform.SetParent(sceneRoot.transform, false);
         Camera camera = mainCamera.AddComponent<Camera>();
         camera.orthographic = true;
         camera.orthographicSize = fSize;
@@ -105,7 +105,7 @@ public static class Program
         uiRoot.transform.localScale = Vector3.one / 320f;
         uiRoot.AddComponent<XUITool>();
         GameObject uiCamera = new GameObject("Camera");
-        uiCamera.transform.parent = uiRoot.transform;
+        uiCamera.transform.SetParent(uiRoot.transform, false);
         s_uiCamera = uiCamera.AddComponent<Camera>();
         s_uiCamera.orthographic = true;
         s_uiCamera.orthographicSize = fSize;
@@ -147,7 +147,11 @@ public static class Program
                 break;
             case "press":
                 GameObject target = parts[1] == "-" ? null : FindWidget(parts[1]);
-                Press(null == target ? s_gameEntry : target, new Vector2(ParseFloat(parts[2]), ParseFloat(parts[3])));
+                if (null == target)
+                {
+                    target = s_gameEntry;
+                }
+                Press(target, parts.Length > 3 ? new Vector2(ParseFloat(parts[2]), ParseFloat(parts[3])) : ScreenPos(target));
                 break;
             case "drag":
                 Vector2 delta = new Vector2(ParseFloat(parts[1]), ParseFloat(parts[2]));
@@ -169,6 +173,7 @@ public static class Program
                 Console.Write(Screenshot());
                 break;
             case "quit":
+                EngineHost.Quit();
                 return false;
             default:
                 Console.WriteLine("unknown command: " + parts[0]);

@@ -51,6 +51,49 @@ static class Play
         Do("tap DlgLogin/Button_Play", "tap DlgGuide/Click", "wait 2.2", "tap DlgGuide/Click", "wait 0.1");
     }
 
+    /// <summary>
+    /// Returning login and Play, with no AI planes coming in unless the test makes them.
+    /// </summary>
+    public static void StartQuietBattle()
+    {
+        Start(nSavedExp: 0);
+        Do("tap DlgLoginSecond/Button_Play");
+        PlaneManager.singleton.bUpdateEnemy = false;
+    }
+
+    /// <summary>
+    /// An AI plane at this offset from the player, heading down.
+    /// </summary>
+    public static PlaneBase Enemy(float x, float y)
+    {
+        PlaneBase plane = PlaneManager.singleton.CreatePlaneAI(1);
+        plane.SetPosition(Player.Pos + new Vector2(x, y));
+        plane.SetDirection(Vector2.down);
+        return plane;
+    }
+
+    /// <summary>
+    /// Lets the battle run while the player stays in the middle of the area, healed unless asked
+    /// not to be.
+    /// </summary>
+    public static void Survive(float fSeconds, bool bHeal = true)
+    {
+        for (float f = 0; f < fSeconds; f += 0.5f)
+        {
+            if (bHeal)
+            {
+                Player.Hp = Player.HpMax;
+            }
+            Player.SetPosition(Vector2.zero);
+            Do("wait 0.5");
+        }
+    }
+
+    public static string Sprite(Client.UI.UICommon.IXUIObject widget)
+    {
+        return ((Client.UI.XUISprite)widget).spriteName;
+    }
+
     public static PlaneBase Player
     {
         get { return PlaneRole.singleton.PlaneBase; }

@@ -666,6 +666,12 @@ namespace Client.Plane
         public virtual void Reborn(bool bPerfect)
         {
             m_bIsDead = false;
+            // The player's killer reference is cleared when that killer comes back, not when it
+            // dies, so killing it still counts as revenge.
+            if (PlaneRole.singleton.KillerId == this.Id)
+            {
+                PlaneRole.singleton.KillerId = 0;
+            }
 
             Reset();
 
@@ -861,11 +867,6 @@ namespace Client.Plane
         public void OnDead()
         {
             m_bIsDead = true;
-            // Clears the player's killer reference when that killer dies.
-            if (PlaneRole.singleton.KillerId == this.Id)
-            {
-                PlaneRole.singleton.KillerId = 0;
-            }
 
             if (this.Role)
             {
