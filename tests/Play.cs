@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Client.Plane;
+using norleTia;
 using UnityEngine;
 
 /// <summary>
@@ -25,11 +26,11 @@ static class Play
                 "<root><element id=\"userid\" value=\"Tester\" /><element id=\"exp\" value=\"" + nSavedExp + "\" />" +
                 "<element id=\"planeid\" value=\"1\" /><element id=\"hasinvitedbyfb\" value=\"" + (bInvited ? 1 : 0) + "\" /></root>");
         }
-        Program.Start(Assets(), DataPath);
+        Program.Start(SrcPath(), DataPath);
         UnityEngine.Random.InitState(7);
     }
 
-    static string Assets([CallerFilePath] string strFile = "")
+    public static string SrcPath([CallerFilePath] string strFile = "")
     {
         return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(strFile), "..", "src"));
     }
@@ -87,6 +88,16 @@ static class Play
             Player.SetPosition(Vector2.zero);
             Do("wait 0.5");
         }
+    }
+
+    /// <summary>
+    /// The user options as the next start would read them.
+    /// </summary>
+    public static UserOptions Saved()
+    {
+        UserOptions saved = new UserOptions();
+        saved.Init();
+        return saved;
     }
 
     public static string Sprite(Client.UI.UICommon.IXUIObject widget)

@@ -52,9 +52,7 @@ public class StartTests
         Assert.True(AudioManager.singleton.IsMuted);
         Assert.True(AudioManager.singleton.WarnMusicAudio.mute);
         Play.Do("quit");
-        UserOptions reloaded = new UserOptions();
-        reloaded.Init();
-        Assert.True(reloaded.MuteSound);
+        Assert.True(Play.Saved().MuteSound);
     });
 
     [Fact]
