@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Client.UI.UICommon;
@@ -48,16 +47,6 @@ namespace Client.UI
             set { m_bEventProcessed = value; }
         }
 
-        public bool IsTooltipVisible
-        {
-            get { return m_bTooltipVisible; }
-        }
-
-        public string TooltipText
-        {
-            get { return m_strTooltip; }
-        }
-
         /// <summary>
         /// Keeps the UI root; the UI camera comes from the tool, or from a child of the root.
         /// </summary>
@@ -98,14 +87,7 @@ namespace Client.UI
                 {
                     continue;
                 }
-                try
-                {
-                    dlg.Update();
-                }
-                catch (Exception e)
-                {
-                    m_log.Error(dlg.fileName + ".Update: " + e.ToString());
-                }
+                dlg.Update();
             }
 
             float fDelta = Time.deltaTime;
@@ -158,12 +140,10 @@ namespace Client.UI
         }
 
         /// <summary>
-        /// There is no tooltip dialog: the text and its state are kept.
+        /// There is no tooltip dialog: the request is logged.
         /// </summary>
         public void ShowTooltip(string strText, bool bShow)
         {
-            m_bTooltipVisible = bShow;
-            m_strTooltip = bShow ? strText : null;
             m_log.Debug("tooltip " + (bShow ? "shown: " + strText : "hidden"));
         }
 
@@ -305,8 +285,6 @@ namespace Client.UI
         private int m_nTouchId = TouchIdNone;
         private bool m_bTouchInUI = false;
         private bool m_bEventProcessed = false;
-        private bool m_bTooltipVisible = false;
-        private string m_strTooltip = null;
         private IXLog m_log = XLog.GetLog<UIManager>();
     }
 }

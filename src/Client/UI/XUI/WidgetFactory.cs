@@ -36,10 +36,7 @@ namespace UILib.Export
             if (type == typeof(IXUICheckBox)) return go.AddComponent<XUICheckBox>();
             if (type == typeof(IXUIProgress)) return go.AddComponent<XUIProgress>();
             if (type == typeof(IXUIList)) return go.AddComponent<XUIList>();
-            if (type == typeof(IXUIListItem)) return go.AddComponent<XUIListItem>();
-            if (type == typeof(IXUIPicture)) return go.AddComponent<XUIPicture>();
             if (type == typeof(IXUIGroup)) return go.AddComponent<XUIGroup>();
-            if (type == typeof(IXUIObject)) return go.AddComponent<XUIObjectBase>();
             return null;
         }
     }
