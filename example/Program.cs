@@ -303,13 +303,13 @@ public static class Program
             }
             return items.ToString();
         }
-        if (widget is IXUILabel label)
-        {
-            return "label \"" + label.GetText() + "\"";
-        }
         if (widget is IXUIInput input)
         {
             return "input \"" + input.GetText() + "\"";
+        }
+        if (widget is IXUILabel label)
+        {
+            return "label \"" + label.GetText() + "\"";
         }
         if (widget is IXUICheckBox check)
         {

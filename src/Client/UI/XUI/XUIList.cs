@@ -204,20 +204,13 @@ namespace Client.UI
 
         public void SetText(string strChildPath, string strText)
         {
-            IXUIObject uiObject = GetUIObject(strChildPath);
-            IXUILabel uiLabel = uiObject as IXUILabel;
-            if (null != uiLabel)
+            IXUILabel uiLabel = GetUIObject(strChildPath) as IXUILabel;
+            if (null == uiLabel)
             {
-                uiLabel.SetText(strText);
+                s_log.Error(name + ": no label at " + strChildPath);
                 return;
             }
-            IXUIInput uiInput = uiObject as IXUIInput;
-            if (null != uiInput)
-            {
-                uiInput.SetText(strText);
-                return;
-            }
-            s_log.Error(name + ": no label at " + strChildPath);
+            uiLabel.SetText(strText);
         }
 
         public void SetSprite(string strChildPath, string strSpriteName)

@@ -242,27 +242,10 @@ namespace Client.UI
     }
 
     /// <summary>
-    /// A text field; a tap on it goes to the click handler.
+    /// A text field: text like a label; a tap on it goes to the click handler.
     /// </summary>
-    public class XUIInput : XUIObjectBase, IXUIInput
+    public class XUIInput : XUILabel, IXUIInput
     {
-        public string text
-        {
-            get { return m_strText; }
-            set { m_strText = (null == value) ? string.Empty : value; }
-        }
-
-        public void SetText(string strText)
-        {
-            text = strText;
-        }
-
-        public string GetText()
-        {
-            return m_strText;
-        }
-
-        private string m_strText = string.Empty;
     }
 
     /// <summary>
@@ -320,11 +303,6 @@ namespace Client.UI
             get { return m_texture; }
         }
 
-        public string texturePath
-        {
-            get { return m_strTexturePath; }
-        }
-
         public Rect uvRect
         {
             get { return m_rectUV; }
@@ -333,7 +311,6 @@ namespace Client.UI
 
         public void SetTexture(string strPath)
         {
-            m_strTexturePath = strPath;
             m_texture = Resources.Load(strPath) as Texture;
             if (null == m_texture)
             {
@@ -342,7 +319,6 @@ namespace Client.UI
         }
 
         private Texture m_texture = null;
-        private string m_strTexturePath = string.Empty;
         private Rect m_rectUV = new Rect(0f, 0f, 1f, 1f);
     }
 }
