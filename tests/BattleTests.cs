@@ -179,6 +179,29 @@ public class BattleTests
             item => item.Item.TypeId == 107 && Vector2.Distance(item.TransformCached.localPosition, new Vector2(300, 300)) < 20);
     });
 
+    [Theory]
+    [InlineData(102u)]
+    [InlineData(103u)]
+    [InlineData(104u)]
+    [InlineData(105u)]
+    [InlineData(106u)]
+    [InlineData(107u)]
+    public void EachWeaponItemFiresAndHits(uint weapon) => Fresh.Run((uint weapon) =>
+    {
+        Play.StartQuietBattle();
+        Play.Do("wait 3.1");
+        ItemManager.singleton.CreateNewItem(weapon, Play.Player.Pos, -Vector2.up);
+        Play.Do("wait 0.1");
+        Assert.Equal(weapon, Play.Player.BulletId);
+        // The bomb drops below the plane; the others fire ahead.
+        PlaneBase enemy = Play.Enemy(0, weapon == 105 ? -120 : 150);
+        enemy.SetDirection(Play.Player.ShotDirection);
+        int count = Play.Player.BulletCount;
+        Play.Do("key Space down", "wait 0.6", "key Space up");
+        Assert.True(enemy.Hp < enemy.HpMax);
+        Assert.True(Play.Player.BulletCount < count);
+    }, weapon);
+
     [Fact]
     public void SpendingTheSuperLaserBringsItemsBack() => Fresh.Run(() =>
     {
@@ -209,5 +232,11 @@ public class BattleTests
         Assert.True(Play.Player.IsStar);
         Play.Do("wait 1.2");
         Assert.False(Play.Player.IsStar);
+        // A dive held for over a second rushes too.
+        PlaneRole.singleton.ChangeDirection(Vector2.down);
+        Play.Do("wait 1");
+        Assert.False(Play.Player.IsDive);
+        Play.Do("wait 1");
+        Assert.True(Play.Player.IsDive);
     });
 }

@@ -26,6 +26,14 @@ static class Fresh
 
     public static void Run(Action body)
     {
+        Run((Delegate)body);
+    }
+
+    /// <summary>
+    /// The same for a body that takes arguments; it must not capture anything.
+    /// </summary>
+    public static void Run(Delegate body, params object[] args)
+    {
         Assembly tests = new Context().LoadFromAssemblyName(typeof(Fresh).Assembly.GetName());
         Type type = tests.GetType(body.Method.DeclaringType.FullName, true);
         object target = null;
@@ -36,7 +44,7 @@ static class Fresh
         MethodInfo method = type.GetMethod(body.Method.Name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         try
         {
-            method.Invoke(target, null);
+            method.Invoke(target, args);
         }
         catch (TargetInvocationException e)
         {

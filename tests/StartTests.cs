@@ -29,6 +29,29 @@ public class StartTests
     });
 
     [Fact]
+    public void AMalformedTableIsLoggedAndTheStartGoesOn() => Fresh.Run(() =>
+    {
+        string assets = Path.Combine(Path.GetTempPath(), "planes-assets-" + System.Guid.NewGuid().ToString("N"));
+        string config = Path.Combine(assets, "StreamingAssets/config");
+        Directory.CreateDirectory(config);
+        foreach (string file in Directory.GetFiles(Path.Combine(Play.SrcPath(), "StreamingAssets/config")))
+        {
+            File.Copy(file, Path.Combine(config, Path.GetFileName(file)));
+        }
+        File.WriteAllText(Path.Combine(config, "DataRank.txt"), "2\n1\t5\n2\tmany\n");
+        File.Delete(Path.Combine(config, "DataItem.txt"));
+        Directory.CreateSymbolicLink(Path.Combine(assets, "Resources"), Path.Combine(Play.SrcPath(), "Resources"));
+        Program.Start(assets, Path.Combine(assets, "data"));
+        Assert.Equal(EnumGameState.EGS_LOGIN, GameStateManager.singleton.EGameState);
+        Assert.Equal(4, DataPlaneManager.Instance.Count);
+        Assert.Equal(0, DataRankManager.Instance.Count);
+        Assert.Equal(0, DataItemManager.Instance.Count);
+        string log = File.ReadAllText(Path.Combine(assets, "data/log/game.log"));
+        Assert.Contains("config/DataRank.txt: line 3: not an integer: many", log);
+        Assert.Contains("DataItem.txt", log);
+    });
+
+    [Fact]
     public void FirstLoginPlayStoresNameAndDefaultPlaneAndStartsBattle() => Fresh.Run(() =>
     {
         Play.Start();
