@@ -298,7 +298,7 @@ public static class Program
                 }
                 StringBuilder itemText = new StringBuilder();
                 DescribeWidgets(item.CachedTransform, string.Empty, itemText);
-                items.AppendFormat("\n    #{0} id={1}{2}:{3}", i, item.id, i == list.GetSelectedIndex() ? " selected" : string.Empty,
+                items.AppendFormat("\n    #{0}{1}{2}:{3}", i, 0 == item.id ? string.Empty : " id=" + item.id, i == list.GetSelectedIndex() ? " selected" : string.Empty,
                     itemText.ToString().TrimEnd().Replace(Environment.NewLine + " ", ",").Replace("  ", " "));
             }
             return items.ToString();

@@ -99,6 +99,10 @@ public class StartTests
         Play.Do("tap DlgLoginSecond/Button_Unlock", "wait 0.1");
         Assert.True(PlaneRole.singleton.IsCanUsePlane(3));
         Assert.True(ui.m_Button_Play.IsVisible());
+        Play.Do("tap DlgLoginSecond/Anchor_BottomRight/Button_GameStore", "tap DlgLoginSecond/Anchor_BottomRight/Button_Share");
+        string log = File.ReadAllText(Path.Combine(Play.DataPath, "log/game.log"));
+        Assert.Contains("leaderboard UI requested", log);
+        Assert.Contains("share list", log);
         Play.Do("tap DlgLoginSecond/Button_Play");
         Assert.Equal(3, PlaneRole.singleton.PlaneBase.TypeId);
         Assert.Equal("Tester", PlaneRole.singleton.Name);
