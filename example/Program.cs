@@ -187,7 +187,6 @@ public static class Program
         s_pressed = target;
         s_dragged = false;
         EngineHost.SetPointer(pos);
-        EngineHost.SetMouseButton(0, true);
         target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -195,7 +194,6 @@ public static class Program
     {
         GameObject target = s_pressed;
         s_pressed = null;
-        EngineHost.SetMouseButton(0, false);
         if (null == target)
         {
             return;

@@ -53,10 +53,9 @@ namespace UnityEngine
             EngineHost.RequestLevel(name);
         }
 
-        // Only records the request; the host decides when the player closes.
+        // Ignored, as in the editor; the host decides when the player closes.
         public static void Quit()
         {
-            EngineHost.RequestQuit();
         }
 
         internal static void Reset(string data, string persistent)
@@ -96,7 +95,6 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, Text(message), ""); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), Trace()); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {

@@ -69,7 +69,6 @@ namespace UnityEngine
     // stopped when it loops. Nothing is heard.
     public class AudioSource : Behaviour
     {
-        float m_volume = 1f;
         [NonSerialized] bool m_playing;
         [NonSerialized] double m_playStart;
         [NonSerialized] double m_oneShotsEnd;
@@ -78,12 +77,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-
-        public float volume
-        {
-            get { return m_volume; }
-            set { m_volume = Mathf.Clamp01(value); }
-        }
 
         // True while the clip started by Play runs (always while looping) or a one-shot sounds.
         public bool isPlaying
@@ -112,11 +105,6 @@ namespace UnityEngine
         {
             m_playing = false;
             m_oneShotsEnd = 0.0;
-        }
-
-        public void Pause()
-        {
-            Stop();
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)

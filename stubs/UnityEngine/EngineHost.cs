@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 
 namespace UnityEngine
@@ -21,7 +20,6 @@ namespace UnityEngine
         static bool s_inEndOfFrame;
         static double s_nextFixedTime;
         static int s_mainThread;
-        static bool s_quitRequested;
 
         // Resets the whole engine, as a fresh start of the player would.
         public static void Init(string dataPath, string persistentDataPath, int screenWidth = 1280, int screenHeight = 720)
@@ -39,7 +37,6 @@ namespace UnityEngine
             s_inFrame = false;
             s_inEndOfFrame = false;
             s_nextFixedTime = 0.0;
-            s_quitRequested = false;
 
             Physics2D.Reset();
             Resources.Reset();
@@ -106,8 +103,6 @@ namespace UnityEngine
 
         public static void SetPointer(Vector2 screenPos) { Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0f); }
 
-        public static void SetMouseButton(int button, bool down) { Input.SetMouseButton(button, down); }
-
         // The player is being closed: OnApplicationQuit, then every object is destroyed
         // (OnDisable, OnDestroy).
         public static void Quit()
@@ -119,8 +114,6 @@ namespace UnityEngine
             foreach (GameObject root in Roots) DestroyNow(root);
             Compact();
         }
-
-        public static bool QuitRequested { get { return s_quitRequested; } }
 
         // The scene's root game objects, oldest first.
         public static IList<GameObject> Roots
@@ -135,8 +128,6 @@ namespace UnityEngine
                 return roots;
             }
         }
-
-        internal static void RequestQuit() { s_quitRequested = true; }
 
         internal static bool OnMainThread
         {
@@ -428,20 +419,16 @@ namespace UnityEngine
         static double s_unscaledTime;
         static double s_fixedTime;
         static float s_deltaTime;
-        static float s_unscaledDeltaTime;
         static float s_timeScale = 1f;
         static float s_fixedDeltaTime = 0.02f;
         static bool s_inFixedStep;
         static int s_frameCount;
-        static readonly Stopwatch s_clock = Stopwatch.StartNew();
 
         // Game time; inside FixedUpdate it is the time of the fixed step.
         public static float time { get { return (float)(s_inFixedStep ? s_fixedTime : s_time); } }
         public static float deltaTime { get { return s_inFixedStep ? s_fixedDeltaTime : s_deltaTime; } }
         public static float unscaledTime { get { return (float)s_unscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static int frameCount { get { return s_frameCount; } }
-        public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 
         public static float timeScale
         {
@@ -480,18 +467,15 @@ namespace UnityEngine
             s_unscaledTime = 0.0;
             s_fixedTime = 0.0;
             s_deltaTime = 0f;
-            s_unscaledDeltaTime = 0f;
             s_timeScale = 1f;
             s_fixedDeltaTime = 0.02f;
             s_inFixedStep = false;
             s_frameCount = 0;
-            s_clock.Restart();
         }
 
         internal static void BeginFrame(float dt)
         {
             s_frameCount++;
-            s_unscaledDeltaTime = dt;
             s_unscaledTime += dt;
             s_deltaTime = dt * s_timeScale;
             s_time += s_deltaTime;
@@ -523,62 +507,35 @@ namespace UnityEngine
 
     public static class Input
     {
-        // Which buttons are held, and which went down or up since the previous frame.
-        sealed class Buttons<T>
-        {
-            readonly HashSet<T> m_held = new HashSet<T>();
-            readonly HashSet<T> m_pendingDown = new HashSet<T>();
-            readonly HashSet<T> m_pendingUp = new HashSet<T>();
-            readonly HashSet<T> m_down = new HashSet<T>();
-            readonly HashSet<T> m_up = new HashSet<T>();
-
-            public bool Held(T b) { return m_held.Contains(b); }
-            public bool Down(T b) { return m_down.Contains(b); }
-            public bool Up(T b) { return m_up.Contains(b); }
-
-            public void Set(T b, bool down)
-            {
-                if (down && m_held.Add(b)) m_pendingDown.Add(b);
-                else if (!down && m_held.Remove(b)) m_pendingUp.Add(b);
-            }
-
-            // What changed since the last frame is what Down/Up report during this one.
-            public void BeginFrame()
-            {
-                m_down.Clear();
-                m_down.UnionWith(m_pendingDown);
-                m_pendingDown.Clear();
-                m_up.Clear();
-                m_up.UnionWith(m_pendingUp);
-                m_pendingUp.Clear();
-            }
-        }
-
-        static Buttons<KeyCode> s_keys = new Buttons<KeyCode>();
-        static Buttons<int> s_mouse = new Buttons<int>();
+        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_pendingDown = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
-        public static bool GetKey(KeyCode key) { return s_keys.Held(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_keys.Down(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_keys.Up(key); }
-        public static bool GetMouseButton(int button) { return s_mouse.Held(button); }
-        public static bool GetMouseButtonDown(int button) { return s_mouse.Down(button); }
-        public static bool GetMouseButtonUp(int button) { return s_mouse.Up(button); }
+        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 
-        internal static void SetKey(KeyCode key, bool down) { s_keys.Set(key, down); }
-        internal static void SetMouseButton(int button, bool down) { s_mouse.Set(button, down); }
+        // True only in the first frame after the key went down.
+        public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            if (down && s_held.Add(key)) s_pendingDown.Add(key);
+            else if (!down) s_held.Remove(key);
+        }
 
         internal static void BeginFrame()
         {
-            s_keys.BeginFrame();
-            s_mouse.BeginFrame();
+            s_down.Clear();
+            s_down.UnionWith(s_pendingDown);
+            s_pendingDown.Clear();
         }
 
         internal static void Reset()
         {
-            s_keys = new Buttons<KeyCode>();
-            s_mouse = new Buttons<int>();
+            s_held.Clear();
+            s_pendingDown.Clear();
+            s_down.Clear();
             mousePosition = Vector3.zero;
         }
     }

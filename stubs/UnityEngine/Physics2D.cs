@@ -8,7 +8,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         // Kept as set; every overlap is reported as a trigger.
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
 
         internal bool IsLive
@@ -340,23 +339,6 @@ namespace UnityEngine
                 if (names[i] != null && names[i] == layerName) return i;
             }
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer > 31) return "";
-            return Names()[layer] ?? "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }
