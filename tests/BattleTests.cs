@@ -203,6 +203,23 @@ public class BattleTests
     }, weapon);
 
     [Fact]
+    public void ALaserFiredWhileTurningSparesItsShooter() => Fresh.Run(() =>
+    {
+        Play.StartQuietBattle();
+        Play.Do("wait 3.1");
+        Play.Enemy(1000, 0).Point = 10000;
+        ItemManager.singleton.CreateNewItem(103, Play.Player.Pos, -Vector2.up);
+        Play.Do("wait 0.1");
+        PlaneBase enemy = Play.Enemy(150, 25);
+        int hp = Play.Player.Hp;
+        // Mid-turn the nose is short of the collider's edge, so the ray starts inside the shooter.
+        PlaneRole.singleton.ChangeDirection(Vector2.right);
+        Play.Do("wait 0.067", "key Space down", "wait 0.034", "key Space up");
+        Assert.Equal(hp, Play.Player.Hp);
+        Assert.True(enemy.Hp < enemy.HpMax);
+    });
+
+    [Fact]
     public void SpendingTheSuperLaserBringsItemsBack() => Fresh.Run(() =>
     {
         Play.StartQuietBattle();

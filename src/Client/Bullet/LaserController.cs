@@ -53,7 +53,7 @@ namespace Client.Bullet
             foreach (RaycastHit2D hit in m_raycastHits)
             {
                 PlaneBehaviour planeBehaviour = hit.transform.GetComponent<PlaneBehaviour>();
-                if (null != planeBehaviour)
+                if (null != planeBehaviour && planeBehaviour.PlaneBase != m_plane)
                 {
                     PlaneBase plane = planeBehaviour.PlaneBase;
                     // Same damage-percent rule as the other weapons: shooter DamageRatio against
