@@ -169,6 +169,10 @@ public static class Program
                 KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true);
                 EngineHost.SetKey(key, parts.Length < 3 || parts[2] != "up");
                 break;
+            case "type":
+                EngineHost.Type(strLine.Substring(Math.Min(5, strLine.Length)).Replace("\\b", "\b"));
+                EngineHost.RunFrame(FrameTime);
+                break;
             case "screen":
                 Console.Write(Screenshot());
                 break;

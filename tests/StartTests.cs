@@ -57,10 +57,11 @@ public class StartTests
         Play.Start();
         string name = DlgLogin.singleton.uiBehaviour.m_Input_Name.GetText();
         Assert.False(string.IsNullOrEmpty(name));
-        Play.Do("tap DlgLogin/Button_Play");
+        Play.Do("tap DlgLogin/Input_Name", "type Kestrelx\\b", "tap DlgLogin/Button_Play");
+        name += "Kestrel";
         Assert.Equal(EnumGameState.EGS_GAMEMAIN, GameStateManager.singleton.EGameState);
         Assert.False(DlgLogin.singleton.IsVisible());
-        Assert.Equal(name, PlaneRole.singleton.Name);
+        Assert.Equal(name, Play.Player.Name);
         Assert.Equal(1, PlaneRole.singleton.PlaneBase.TypeId);
         XmlDocument saved = new XmlDocument();
         saved.Load(Path.Combine(Play.DataPath, "config/user/useroptionscfg.xml"));

@@ -101,6 +101,9 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
+        // The characters are Input.inputString in the next frame only.
+        public static void Type(string text) { Input.Type(text); }
+
         public static void SetPointer(Vector2 screenPos) { Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0f); }
 
         // The player is being closed: OnApplicationQuit, then every object is destroyed
@@ -513,6 +516,10 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
 
+        // The characters typed this frame, '\b' for a backspace.
+        public static string inputString { get; private set; } = string.Empty;
+        static string s_pendingString = string.Empty;
+
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 
         // True only in the first frame after the key went down.
@@ -524,11 +531,15 @@ namespace UnityEngine
             else if (!down) s_held.Remove(key);
         }
 
+        internal static void Type(string text) { s_pendingString += text; }
+
         internal static void BeginFrame()
         {
             s_down.Clear();
             s_down.UnionWith(s_pendingDown);
             s_pendingDown.Clear();
+            inputString = s_pendingString;
+            s_pendingString = string.Empty;
         }
 
         internal static void Reset()
@@ -536,6 +547,7 @@ namespace UnityEngine
             s_held.Clear();
             s_pendingDown.Clear();
             s_down.Clear();
+            inputString = s_pendingString = string.Empty;
             mousePosition = Vector3.zero;
         }
     }

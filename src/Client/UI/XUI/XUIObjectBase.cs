@@ -242,10 +242,42 @@ namespace Client.UI
     }
 
     /// <summary>
-    /// A text field: text like a label; a tap on it goes to the click handler.
+    /// A text field: text like a label; a tap selects it and goes to the click handler. While
+    /// selected it takes the typed characters, a backspace removing the last one, until hidden.
     /// </summary>
     public class XUIInput : XUILabel, IXUIInput
     {
+        protected override void OnClick()
+        {
+            m_bSelected = IsEnabled;
+            base.OnClick();
+        }
+
+        void Update()
+        {
+            if (!m_bSelected)
+            {
+                return;
+            }
+            foreach (char c in Input.inputString)
+            {
+                if ('\b' != c)
+                {
+                    text += c;
+                }
+                else if (text.Length > 0)
+                {
+                    text = text.Substring(0, text.Length - 1);
+                }
+            }
+        }
+
+        void OnDisable()
+        {
+            m_bSelected = false;
+        }
+
+        private bool m_bSelected = false;
     }
 
     /// <summary>
