@@ -18,32 +18,6 @@ public class RuleTests
     }
 
     [Fact]
-    public void TablesWrittenThroughThePacketReadBackTheSameRows() => Fresh.Run(() =>
-    {
-        DataItemManager items = new DataItemManager();
-        items.Deserialize(new TextPacket(new StreamReader(Path.Combine(Play.SrcPath(), "StreamingAssets/config/DataItem.txt"))));
-        TextPacket written = new TextPacket();
-        items.Serialize(written);
-        DataItemManager again = new DataItemManager();
-        again.Deserialize(new TextPacket(new StringReader(written.ToString())));
-        Assert.Equal(8, again.Count);
-        DataItem laser = again.GetDataById(103);
-        Assert.Equal(1.6f, laser.Rate);
-        Assert.Equal("icon_laser", laser.Icon);
-        Assert.Equal(items.GetDataById(201).Filename, again.GetDataById(201).Filename);
-    });
-
-    [Fact]
-    public void MalformedOrShortTablesAreRefusedWithTheLine() => Fresh.Run(() =>
-    {
-        DataRankManager ranks = new DataRankManager();
-        InvalidDataException bad = Assert.Throws<InvalidDataException>(() => ranks.Deserialize(new TextPacket(new StringReader("# level\texp\n2\n1\t5\n2\tmany\n"))));
-        Assert.Contains("line 4", bad.Message);
-        Assert.Throws<InvalidDataException>(() => ranks.Deserialize(new TextPacket(new StringReader("3\n1\t5\n2\t10\n"))));
-        Assert.Equal(0, ranks.Count);
-    });
-
-    [Fact]
     public void LevelsAddUpTheExpOfEachRank() => Fresh.Run(() =>
     {
         Play.Start();

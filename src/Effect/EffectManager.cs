@@ -18,13 +18,7 @@ namespace Effect
     public interface IHero
     {
         Transform Body { get; }
-        float Height { get; }
         Vector3 MovingPos { get; }
-        Transform LeftHand { get; }
-        Transform RightHand { get; }
-        Transform LeftSpecialTrans { get; }
-        Transform RightSpecialTrans { get; }
-        Transform OtherSpecialTrans { get; }
     }
 
     /// <summary>

@@ -25,24 +25,9 @@ namespace norleTia.Platform
             Social.localUser.Authenticate(OnAuthenticate);
         }
 
-        /// <summary>
-        /// Signs in first when the player is not signed in yet, and shows the board once that works.
-        /// </summary>
         public void ShowLeaderboard()
         {
-            if (Social.localUser.authenticated)
-            {
-                Social.ShowLeaderboardUI();
-                return;
-            }
-            Social.localUser.Authenticate(bSuccess =>
-            {
-                OnAuthenticate(bSuccess);
-                if (bSuccess)
-                {
-                    Social.ShowLeaderboardUI();
-                }
-            });
+            Social.ShowLeaderboardUI();
         }
 
         private void OnAuthenticate(bool bSuccess)

@@ -84,25 +84,12 @@ namespace Client.UI.UICommon
             }
             m_bLoading = true;
 
-            GameObject goDlg = null;
             Object asset = Resources.Load("UI/" + fileName);
             if (null == asset)
             {
                 m_log.Error("dialog prefab not found: UI/" + fileName);
             }
-            else
-            {
-                goDlg = Object.Instantiate(asset) as GameObject;
-                if (null == goDlg)
-                {
-                    m_log.Error("dialog prefab is no GameObject: UI/" + fileName);
-                }
-            }
-            if (null == goDlg)
-            {
-                // An empty root keeps the dialog usable; its behaviour falls back to factory widgets.
-                goDlg = new GameObject();
-            }
+            GameObject goDlg = Object.Instantiate(asset) as GameObject;
             goDlg.SetActive(false);
             goDlg.name = fileName;
 

@@ -39,7 +39,6 @@ namespace Client.UI.UICommon
     public interface IXUILabel : IXUIObject
     {
         Color Color { get; set; }
-        float Alpha { get; set; }
         void SetText(string strText);
         string GetText();
     }

@@ -48,11 +48,10 @@ namespace Client.UI
         }
 
         /// <summary>
-        /// Keeps the UI root; the UI camera comes from the tool, or from a child of the root.
+        /// Keeps the UI root; the UI camera comes from the tool.
         /// </summary>
         public void Init(IXUITool tool, Transform uiRoot)
         {
-            m_tool = tool;
             m_transUIRoot = uiRoot;
             m_cameraUI = null;
             if (null != tool)
@@ -62,10 +61,6 @@ namespace Client.UI
             else
             {
                 m_log.Error("no XUITool on the UI root");
-            }
-            if (null == m_cameraUI && null != uiRoot)
-            {
-                m_cameraUI = XUITool.FindCamera(uiRoot);
             }
             if (null == m_cameraUI)
             {
@@ -276,7 +271,6 @@ namespace Client.UI
             private bool m_bDone = false;
         }
 
-        private IXUITool m_tool = null;
         private Transform m_transUIRoot = null;
         private Camera m_cameraUI = null;
         private List<IUIDlg> m_listDlg = new List<IUIDlg>();

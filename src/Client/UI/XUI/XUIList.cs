@@ -79,10 +79,6 @@ namespace Client.UI
         public void SetSelectedIndex(int nIndex)
         {
             m_nSelectedIndex = (nIndex >= 0 && nIndex < m_listItem.Count) ? nIndex : -1;
-            for (int i = 0; i < m_listItem.Count; i++)
-            {
-                m_listItem[i].IsSelected = (i == m_nSelectedIndex);
-            }
         }
 
         public void SetSelectedItemById(uint unId)
@@ -111,7 +107,7 @@ namespace Client.UI
         /// </summary>
         public void OnItemClick(XUIListItem item)
         {
-            if (!IsEnabled || item.List != this)
+            if (!IsEnabled)
             {
                 return;
             }
@@ -191,17 +187,6 @@ namespace Client.UI
             get { return m_nIndex; }
         }
 
-        public bool IsSelected
-        {
-            get { return m_bSelected; }
-            set { m_bSelected = value; }
-        }
-
-        public XUIList List
-        {
-            get { return m_list; }
-        }
-
         public void SetText(string strChildPath, string strText)
         {
             IXUILabel uiLabel = GetUIObject(strChildPath) as IXUILabel;
@@ -250,7 +235,6 @@ namespace Client.UI
         {
             m_list = list;
             m_nIndex = nIndex;
-            m_bSelected = false;
         }
 
         protected override void OnClick()
@@ -270,8 +254,6 @@ namespace Client.UI
         // Runtime state, set by the list.
         [System.NonSerialized]
         private int m_nIndex = -1;
-        [System.NonSerialized]
-        private bool m_bSelected = false;
         [System.NonSerialized]
         private XUIList m_list = null;
     }
