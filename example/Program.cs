@@ -98,7 +98,6 @@ public static class Program
         mainCamera.tag = "MainCamera";
         mainCamera.transform.SetParent(sceneRoot.transform, false);
         Camera camera = mainCamera.AddComponent<Camera>();
-        camera.orthographic = true;
         camera.orthographicSize = fSize;
 
         GameObject uiRoot = new GameObject("UIRoot");
@@ -107,7 +106,6 @@ public static class Program
         GameObject uiCamera = new GameObject("Camera");
         uiCamera.transform.SetParent(uiRoot.transform, false);
         s_uiCamera = uiCamera.AddComponent<Camera>();
-        s_uiCamera.orthographic = true;
         s_uiCamera.orthographicSize = fSize;
         s_uiRoot = uiRoot.transform;
 

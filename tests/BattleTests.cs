@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Client.Bullet;
 using Client.Item;
 using Client.Plane;
@@ -12,6 +13,21 @@ using Xunit;
 public class BattleTests
 {
     const string Joystick = "DlgJoyStick/Anchor_BottomLeft/Group_Joy/Sprite_Mask";
+
+    // The T behaviours on the children of root, the hidden ones too only when asked.
+    static List<T> Children<T>(Transform root, bool bHidden = false) where T : Component
+    {
+        List<T> found = new List<T>();
+        for (int i = 0; i < root.childCount; ++i)
+        {
+            T t = root.GetChild(i).GetComponent<T>();
+            if (null != t && (bHidden || t.gameObject.activeInHierarchy))
+            {
+                found.Add(t);
+            }
+        }
+        return found;
+    }
 
     [Fact]
     public void JoystickSteersThePlaneAndTheCameraFollows() => Fresh.Run(() =>
@@ -123,8 +139,7 @@ public class BattleTests
         PlaneBase hunter = Play.Enemy(600, 0);
         PlaneBase prey = Play.Enemy(600, 250);
         Play.Survive(2);
-        Assert.Contains(UnityGameEntry.Instance.BulletsRoot.GetComponentsInChildren<BulletBehaviour>(true),
-            bullet => bullet.PlaneId == hunter.Id || bullet.PlaneId == prey.Id);
+        Assert.Contains(Children<BulletBehaviour>(UnityGameEntry.Instance.BulletsRoot, true), bullet => bullet.PlaneId == hunter.Id || bullet.PlaneId == prey.Id);
         hunter.Hp = 0;
         Play.Survive(4.5f);
         Assert.True(hunter.IsDead);
@@ -168,15 +183,17 @@ public class BattleTests
         ItemManager.singleton.CreateNewItem(107, Play.Player.Pos, -Vector2.up);
         Play.Do("wait 0.1");
         Assert.Equal(107u, Play.Player.BulletId);
-        ItemBehaviour other = System.Array.Find(UnityGameEntry.Instance.ItemsRoot.GetComponentsInChildren<ItemBehaviour>(false), item => item.Item.TypeId == 104);
-        Assert.Equal("item_canister_gray", Play.Sprite(other.GetComponentsInChildren<XUISprite>(false)[0]));
+        ItemBehaviour other = Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot).Find(item => item.Item.TypeId == 104);
+        Transform model = other.TransformCached.Find("Model");
+        Assert.True(model.gameObject.activeInHierarchy);
+        Assert.Equal("item_canister_gray", Play.Sprite(model.GetComponent<XUISprite>()));
         // Only one super laser item comes within a minute, and a drop counts as one.
         Play.Survive(61);
         Play.Player.SetPosition(new Vector2(300, 300));
         Play.Player.Hp = 0;
         Play.Do("wait 0.1");
-        Assert.Contains(UnityGameEntry.Instance.ItemsRoot.GetComponentsInChildren<ItemBehaviour>(false),
-            item => item.Item.TypeId == 107 && Vector2.Distance(item.TransformCached.localPosition, new Vector2(300, 300)) < 20);
+        Assert.Contains(Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot),
+            item => item.Item.TypeId == 107 && ((Vector2)item.TransformCached.localPosition - new Vector2(300, 300)).magnitude < 20);
     });
 
     [Theory]
@@ -230,8 +247,10 @@ public class BattleTests
         Play.Survive(6);
         Play.Do("key Space up");
         Assert.Equal(0, Play.Player.BulletCount);
-        ItemBehaviour other = System.Array.Find(UnityGameEntry.Instance.ItemsRoot.GetComponentsInChildren<ItemBehaviour>(false), item => item.Item.TypeId == 104);
-        Assert.Equal("item_canister", Play.Sprite(other.GetComponentsInChildren<XUISprite>(false)[0]));
+        ItemBehaviour other = Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot).Find(item => item.Item.TypeId == 104);
+        Transform model = other.TransformCached.Find("Model");
+        Assert.True(model.gameObject.activeInHierarchy);
+        Assert.Equal("item_canister", Play.Sprite(model.GetComponent<XUISprite>()));
     });
 
     [Fact]

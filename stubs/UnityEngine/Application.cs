@@ -1,21 +1,16 @@
 // Part of the stand-in for the Unity engine: Application, Debug and the log message types.
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 
 namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
         WindowsPlayer = 2,
         [Obsolete("WebPlayer export is no longer supported in Unity 5.4+.")]
         WindowsWebPlayer = 4,
         WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
         LinuxEditor = 16
     }
 
@@ -85,13 +80,9 @@ namespace UnityEngine
         }
     }
 
-    // Every message goes to Application.logMessageReceived and nowhere else. Messages from other
-    // threads are handed over on the main thread at the start of the next frame.
+    // Every message goes to Application.logMessageReceived and nowhere else.
     public static class Debug
     {
-        static readonly List<string[]> s_threaded = new List<string[]>();
-        static readonly List<LogType> s_threadedTypes = new List<LogType>();
-
         public static void Log(object message) { Write(LogType.Log, Text(message), ""); }
         public static void LogWarning(object message) { Write(LogType.Warning, Text(message), ""); }
         public static void LogError(object message) { Write(LogType.Error, Text(message), Trace()); }
@@ -114,40 +105,7 @@ namespace UnityEngine
 
         static void Write(LogType type, string condition, string stackTrace)
         {
-            if (!EngineHost.OnMainThread)
-            {
-                lock (s_threaded)
-                {
-                    s_threaded.Add(new string[] { condition, stackTrace });
-                    s_threadedTypes.Add(type);
-                }
-                return;
-            }
             Application.Raise(condition, stackTrace, type);
-        }
-
-        internal static void FlushThreaded()
-        {
-            string[][] messages;
-            LogType[] types;
-            lock (s_threaded)
-            {
-                if (s_threaded.Count == 0) return;
-                messages = s_threaded.ToArray();
-                types = s_threadedTypes.ToArray();
-                s_threaded.Clear();
-                s_threadedTypes.Clear();
-            }
-            for (int i = 0; i < messages.Length; i++) Application.Raise(messages[i][0], messages[i][1], types[i]);
-        }
-
-        internal static void Reset()
-        {
-            lock (s_threaded)
-            {
-                s_threaded.Clear();
-                s_threadedTypes.Clear();
-            }
         }
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
     // An orthographic camera; the view follows the camera transform's world position and rotation.
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-
         // Half the height of the view, in world units.
         public float orthographicSize { get; set; } = 5f;
 
@@ -76,7 +74,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         // True while the clip started by Play runs (always while looping) or a one-shot sounds.
         public bool isPlaying
@@ -120,11 +117,6 @@ namespace UnityEngine
                 return;
             }
             m_oneShotsEnd = Math.Max(m_oneShotsEnd, Time.UnscaledTimeExact + clip.length);
-        }
-
-        internal override void OnEngineEnable()
-        {
-            if (playOnAwake && (object)clip != null) Play();
         }
 
         internal override void OnEngineDisable()

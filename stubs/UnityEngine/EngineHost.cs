@@ -19,12 +19,10 @@ namespace UnityEngine
         static bool s_inFrame;
         static bool s_inEndOfFrame;
         static double s_nextFixedTime;
-        static int s_mainThread;
 
         // Resets the whole engine, as a fresh start of the player would.
         public static void Init(string dataPath, string persistentDataPath, int screenWidth = 1280, int screenHeight = 720)
         {
-            s_mainThread = Environment.CurrentManagedThreadId;
             foreach (GameObject go in s_objects) MarkDestroyed(go);
             s_objects.Clear();
             s_behaviours.Clear();
@@ -43,7 +41,6 @@ namespace UnityEngine
             LayerMask.Reset();
             Input.Reset();
             Time.Reset();
-            Debug.Reset();
             Random.Reseed();
             Social.Reset();
             Application.Reset(dataPath, persistentDataPath);
@@ -59,7 +56,6 @@ namespace UnityEngine
             s_inFrame = true;
             try
             {
-                Debug.FlushThreaded();
                 Input.BeginFrame();
                 Time.BeginFrame(deltaTime);
                 RunStarts();
@@ -132,11 +128,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool OnMainThread
-        {
-            get { return s_mainThread == 0 || Environment.CurrentManagedThreadId == s_mainThread; }
-        }
-
         internal static void Register(GameObject go) { s_objects.Add(go); }
 
         internal static void RegisterComponent(Component c)
@@ -179,11 +170,6 @@ namespace UnityEngine
         internal static void Destroy(Object obj)
         {
             if ((object)obj == null || obj.m_destroyed) return;
-            if (!OnMainThread)
-            {
-                Debug.LogError("Destroy can only be called from the main thread.");
-                return;
-            }
             if (obj.m_isAsset)
             {
                 Debug.LogError("Destroying assets is not permitted to avoid data loss.");
@@ -223,7 +209,7 @@ namespace UnityEngine
                 if ((object)mb != null)
                 {
                     if (mb.m_awoken) Messages.Call(mb, "OnDestroy", null);
-                    StopCoroutines(mb, null);
+                    StopCoroutines(mb);
                 }
                 c.m_destroyed = true;
                 c.m_gameObject.m_components.Remove(c);
@@ -241,7 +227,7 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if ((object)mb == null || mb.m_destroyed) continue;
                 if (mb.m_awoken) Messages.Call(mb, "OnDestroy", null);
-                StopCoroutines(mb, null);
+                StopCoroutines(mb);
             }
             foreach (Transform child in go.transform.m_children.ToArray()) SendOnDestroy(child.m_gameObject);
         }
@@ -305,81 +291,50 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutine(Coroutine c)
-        {
-            c.m_done = true;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_coroutines)
             {
-                if ((object)c.m_owner == owner && (routine == null || c.m_routine == routine)) c.m_done = true;
+                if ((object)c.m_owner == owner) c.m_done = true;
             }
         }
 
         // Runs the routine up to its next yield and records what it waits for.
         static void Step(Coroutine c)
         {
-            while (true)
+            bool more;
+            try
             {
-                bool more;
-                try
-                {
-                    more = c.m_routine.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    more = false;
-                }
-                if (c.m_done) return;
-                if (!more)
-                {
-                    c.m_done = true;
-                    ResumeWaiters(c);
-                    return;
-                }
-                object y = c.m_routine.Current;
-                int frame = Time.frameCount;
-                if (y is WaitForSeconds)
-                {
-                    c.m_wait = Coroutine.Wait.Seconds;
-                    c.m_resumeTime = Time.GameTime + ((WaitForSeconds)y).m_seconds;
-                    c.m_resumeFrame = frame + 1;
-                }
-                else if (y is WaitForEndOfFrame)
-                {
-                    c.m_wait = Coroutine.Wait.EndOfFrame;
-                    c.m_resumeFrame = (s_inFrame && !s_inEndOfFrame) ? frame : frame + 1;
-                }
-                else if (y is Coroutine || y is IEnumerator)
-                {
-                    Coroutine inner = y as Coroutine;
-                    if (inner == null) inner = StartCoroutine(c.m_owner, (IEnumerator)y);
-                    if (inner == null || inner.m_done)
-                    {
-                        if (c.m_done) return;
-                        continue;
-                    }
-                    c.m_wait = Coroutine.Wait.Routine;
-                    c.m_waitFor = inner;
-                }
-                else
-                {
-                    c.m_wait = Coroutine.Wait.NextFrame;
-                    c.m_resumeFrame = frame + 1;
-                }
+                more = c.m_routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (c.m_done) return;
+            if (!more)
+            {
+                c.m_done = true;
                 return;
             }
-        }
-
-        // A routine that waits for another one goes on as soon as that one ends.
-        static void ResumeWaiters(Coroutine finished)
-        {
-            foreach (Coroutine w in s_coroutines.ToArray())
+            object y = c.m_routine.Current;
+            int frame = Time.frameCount;
+            if (y is WaitForSeconds)
             {
-                if (!w.m_done && w.m_wait == Coroutine.Wait.Routine && (object)w.m_waitFor == finished) Step(w);
+                c.m_wait = Coroutine.Wait.Seconds;
+                c.m_resumeTime = Time.GameTime + ((WaitForSeconds)y).m_seconds;
+                c.m_resumeFrame = frame + 1;
+            }
+            else if (y is WaitForEndOfFrame)
+            {
+                c.m_wait = Coroutine.Wait.EndOfFrame;
+                c.m_resumeFrame = (s_inFrame && !s_inEndOfFrame) ? frame : frame + 1;
+            }
+            else
+            {
+                c.m_wait = Coroutine.Wait.NextFrame;
+                c.m_resumeFrame = frame + 1;
             }
         }
 
@@ -403,9 +358,6 @@ namespace UnityEngine
                         break;
                     case Coroutine.Wait.Seconds:
                         ready = !endOfFrame && frame >= c.m_resumeFrame && Time.GameTime >= c.m_resumeTime;
-                        break;
-                    case Coroutine.Wait.Routine:
-                        ready = !endOfFrame && c.m_waitFor.m_done;
                         break;
                     default:
                         ready = !endOfFrame && frame >= c.m_resumeFrame;
@@ -447,19 +399,7 @@ namespace UnityEngine
             }
         }
 
-        public static float fixedDeltaTime
-        {
-            get { return s_fixedDeltaTime; }
-            set
-            {
-                if (!(value > 0f))
-                {
-                    Debug.LogError("Time.fixedDeltaTime must be more than 0.");
-                    return;
-                }
-                s_fixedDeltaTime = value;
-            }
-        }
+        public static float fixedDeltaTime { get { return s_fixedDeltaTime; } }
 
         internal static double GameTime { get { return s_time; } }
         internal static double UnscaledTimeExact { get { return s_unscaledTime; } }
@@ -498,14 +438,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+        J = 106,
+        F1 = 282, F2, F3
     }
 
     public static class Input

@@ -40,19 +40,9 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) EngineHost.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine != null) EngineHost.StopCoroutines(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
-            EngineHost.StopCoroutines(this, null);
+            EngineHost.StopCoroutines(this);
         }
     }
 
@@ -73,7 +63,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { NextFrame, Seconds, EndOfFrame, Routine }
+        internal enum Wait { NextFrame, Seconds, EndOfFrame }
 
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;
@@ -81,7 +71,6 @@ namespace UnityEngine
         internal Wait m_wait;
         internal int m_resumeFrame;
         internal double m_resumeTime;
-        internal Coroutine m_waitFor;
 
         internal Coroutine() { }
     }

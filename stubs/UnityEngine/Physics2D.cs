@@ -135,67 +135,35 @@ namespace UnityEngine
             return (anyPos || anyNeg) && !(anyPos && anyNeg);
         }
 
-        // Distance along the unit direction at which the ray enters the shape, or -1.
-        // A ray starting inside hits at distance 0.
+        // Distance along the unit direction at which the ray enters the circle, or -1.
+        // A ray starting inside hits at distance 0. Only circle colliders are on the layers
+        // that rays are cast against; a box would count as its bounding circle.
         public float RayEntry(Vector2 origin, Vector2 dir, float maxDistance)
         {
-            if (corners == null)
-            {
-                Vector2 f = origin - center;
-                float c = f.sqrMagnitude - radius * radius;
-                if (c <= 0f) return 0f;
-                float b = Vector2.Dot(f, dir);
-                float disc = b * b - c;
-                if (b > 0f || disc < 0f) return -1f;
-                float s = -b - (float)Math.Sqrt(disc);
-                return s <= maxDistance ? s : -1f;
-            }
-            if (Contains(corners, origin)) return 0f;
-            // Clip the ray against each edge's half plane.
-            float area = 0f;
-            for (int i = 0; i < corners.Length; i++) area += Cross(corners[i], corners[(i + 1) % corners.Length]);
-            float enter = 0f, exit = maxDistance;
-            for (int i = 0; i < corners.Length; i++)
-            {
-                Vector2 a = corners[i];
-                Vector2 e = corners[(i + 1) % corners.Length] - a;
-                Vector2 outward = area >= 0f ? new Vector2(e.y, -e.x) : new Vector2(-e.y, e.x);
-                float num = Vector2.Dot(outward, a - origin);
-                float den = Vector2.Dot(outward, dir);
-                if (den == 0f)
-                {
-                    if (num < 0f) return -1f;
-                    continue;
-                }
-                float s = num / den;
-                if (den < 0f) enter = Math.Max(enter, s);
-                else exit = Math.Min(exit, s);
-                if (enter > exit) return -1f;
-            }
-            return enter;
+            Vector2 f = origin - center;
+            float c = f.sqrMagnitude - radius * radius;
+            if (c <= 0f) return 0f;
+            float b = Vector2.Dot(f, dir);
+            float disc = b * b - c;
+            if (b > 0f || disc < 0f) return -1f;
+            float s = -b - (float)Math.Sqrt(disc);
+            return s <= maxDistance ? s : -1f;
         }
     }
 
     public struct RaycastHit2D
     {
         Collider2D m_collider;
-        Vector2 m_point;
         float m_distance;
-        float m_fraction;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 point, float distance, float fraction)
+        internal RaycastHit2D(Collider2D collider, float distance)
         {
             m_collider = collider;
-            m_point = point;
             m_distance = distance;
-            m_fraction = fraction;
         }
 
-        public Collider2D collider { get { return m_collider; } }
         public Transform transform { get { return (object)m_collider == null ? null : m_collider.transform; } }
-        public Vector2 point { get { return m_point; } }
         public float distance { get { return m_distance; } }
-        public float fraction { get { return m_fraction; } }
     }
 
     public static class Physics2D
@@ -280,8 +248,7 @@ namespace UnityEngine
                 if (!c.IsLive || (layerMask & (1 << c.m_gameObject.layer)) == 0) continue;
                 float s = c.WorldShape().RayEntry(origin, dir, distance);
                 if (s < 0f) continue;
-                float fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : s / distance;
-                hits.Add(new RaycastHit2D(c, origin + dir * s, s, fraction));
+                hits.Add(new RaycastHit2D(c, s));
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();

@@ -37,13 +37,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // What each file extension under Resources/ loads as.
-        static readonly Dictionary<string, Type> s_kinds = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase)
-        {
-            { ".prefab", typeof(GameObject) },
-            { ".png", typeof(Texture2D) },
-            { ".wav", typeof(AudioClip) }
-        };
+        // The file extensions under Resources/ that load: a prefab description, an image, a sound.
+        static readonly HashSet<string> s_kinds = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { ".prefab", ".png", ".wav" };
 
         // A loaded asset is found again while anything still holds it; s_held keeps every asset
         // alive until UnloadUnusedAssets lets the unused ones go.
@@ -56,21 +51,10 @@ namespace UnityEngine
             s_held.Clear();
         }
 
+        // Reads <dataPath>/Resources/<path>.<ext>; null when no file of a known kind is there.
         public static Object Load(string path)
         {
-            return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
-        // Reads <dataPath>/Resources/<path>.<ext>; null when no file of a fitting kind is there.
-        public static Object Load(string path, Type systemTypeInstance)
-        {
             if (string.IsNullOrEmpty(path)) return null;
-            Type wanted = systemTypeInstance ?? typeof(Object);
             string full = Path.Combine(Application.dataPath, "Resources", path);
             string dir = Path.GetDirectoryName(full);
             string baseName = Path.GetFileName(full);
@@ -78,19 +62,13 @@ namespace UnityEngine
 
             IEnumerable<string> files = Directory.GetFiles(dir)
                 .Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), baseName, StringComparison.OrdinalIgnoreCase)
-                            && s_kinds.ContainsKey(Path.GetExtension(f)))
+                            && s_kinds.Contains(Path.GetExtension(f)))
                 .OrderBy(f => Path.GetFileNameWithoutExtension(f) == baseName ? 0 : 1)
                 .ThenBy(f => f, StringComparer.Ordinal);
             foreach (string file in files)
             {
-                Type kind = s_kinds[Path.GetExtension(file)];
-                bool wantsComponent = typeof(Component).IsAssignableFrom(wanted);
-                if (!wanted.IsAssignableFrom(kind) && !(wantsComponent && kind == typeof(GameObject))) continue;
                 Object asset = LoadFile(file);
-                if ((object)asset == null) continue;
-                if (!wantsComponent) return asset;
-                Component c = ((GameObject)asset).GetComponent(wanted);
-                if ((object)c != null) return c;
+                if ((object)asset != null) return asset;
             }
             return null;
         }
@@ -286,23 +264,12 @@ namespace UnityEngine
                         node.SetActive(bool.Parse(value));
                         return true;
                     case "layer":
-                        int layer;
-                        if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out layer)) layer = LayerMask.NameToLayer(value);
-                        if (layer < 0 || layer > 31) Debug.LogError(where + ": unknown layer '" + value + "'");
+                        int layer = LayerMask.NameToLayer(value);
+                        if (layer < 0) Debug.LogError(where + ": unknown layer '" + value + "'");
                         else node.layer = layer;
                         return true;
-                    case "tag":
-                        node.tag = value;
-                        return true;
                     case "pos":
-                        node.transform.localPosition = ParseVector3(value, 0f);
-                        return true;
-                    case "scale":
-                        node.transform.localScale = ParseVector3(value, 1f);
-                        return true;
-                    case "rot":
-                        float[] r = Floats(value, 1, 3);
-                        node.transform.localEulerAngles = r.Length == 1 ? new Vector3(0f, 0f, r[0]) : new Vector3(r[0], r[1], r[2]);
+                        node.transform.localPosition = ParseVector3(value);
                         return true;
                 }
             }
@@ -420,35 +387,24 @@ namespace UnityEngine
             CultureInfo inv = CultureInfo.InvariantCulture;
             if (type == typeof(string)) return s;
             if (type == typeof(int)) return int.Parse(s, inv);
-            if (type == typeof(uint)) return uint.Parse(s, inv);
-            if (type == typeof(long)) return long.Parse(s, inv);
             if (type == typeof(float)) return float.Parse(s, inv);
-            if (type == typeof(double)) return double.Parse(s, inv);
-            if (type == typeof(bool)) return bool.Parse(s);
-            if (type.IsEnum) return Enum.Parse(type, s, true);
             if (type == typeof(Vector2))
             {
                 float[] v = Floats(s, 2, 2);
                 return new Vector2(v[0], v[1]);
             }
-            if (type == typeof(Vector3)) return ParseVector3(s, 0f);
             if (type == typeof(Color))
             {
                 float[] v = Floats(s, 3, 4);
                 return new Color(v[0], v[1], v[2], v.Length > 3 ? v[3] : 1f);
             }
-            if (type == typeof(Rect))
-            {
-                float[] v = Floats(s, 4, 4);
-                return new Rect(v[0], v[1], v[2], v[3]);
-            }
             throw new FormatException("values of type " + type.Name + " cannot be written in a prefab description");
         }
 
-        static Vector3 ParseVector3(string s, float defaultZ)
+        static Vector3 ParseVector3(string s)
         {
             float[] v = Floats(s, 2, 3);
-            return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : defaultZ);
+            return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
         }
 
         static float[] Floats(string s, int min, int max)

@@ -7,13 +7,11 @@ namespace UnityEngine.SocialPlatforms
     public interface IUserProfile
     {
         string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 }
 
@@ -28,7 +26,7 @@ namespace UnityEngine
         // There is no leaderboard screen here; the request shows up in the log.
         public static void ShowLeaderboardUI()
         {
-            Debug.Log("Social: leaderboard UI requested for " + (s_user.authenticated ? s_user.userName : "a user who is not signed in"));
+            Debug.Log("Social: leaderboard UI requested for " + (s_user.m_authenticated ? s_user.userName : "a user who is not signed in"));
         }
 
         internal static void Reset()
@@ -39,11 +37,9 @@ namespace UnityEngine
         // Signing in always succeeds, as the person logged in on this machine.
         sealed class LocalUser : ILocalUser
         {
-            bool m_authenticated;
+            internal bool m_authenticated;
 
-            public bool authenticated { get { return m_authenticated; } }
             public string userName { get { return m_authenticated ? Environment.UserName : ""; } }
-            public string id { get { return m_authenticated ? "local:" + Environment.UserName : ""; } }
 
             public void Authenticate(Action<bool> callback)
             {
