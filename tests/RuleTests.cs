@@ -3,10 +3,8 @@ using System.IO;
 using Client.Plane;
 using Client.UI;
 using Client.UI.UICommon;
-using Game;
 using norleTia;
 using UnityEngine;
-using Utility.Export;
 using Xunit;
 
 [Collection("game")]
