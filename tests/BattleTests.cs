@@ -29,6 +29,15 @@ public class BattleTests
         return found;
     }
 
+    // The sprite the shown canister item draws with.
+    static string CanisterSprite()
+    {
+        ItemBehaviour canister = Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot).Find(item => item.Item.TypeId == 104);
+        Transform model = canister.TransformCached.Find("Model");
+        Assert.True(model.gameObject.activeInHierarchy);
+        return Play.Sprite(model.GetComponent<XUISprite>());
+    }
+
     [Fact]
     public void JoystickSteersThePlaneAndTheCameraFollows() => Fresh.Run(() =>
     {
@@ -183,10 +192,7 @@ public class BattleTests
         ItemManager.singleton.CreateNewItem(107, Play.Player.Pos, -Vector2.up);
         Play.Do("wait 0.1");
         Assert.Equal(107u, Play.Player.BulletId);
-        ItemBehaviour other = Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot).Find(item => item.Item.TypeId == 104);
-        Transform model = other.TransformCached.Find("Model");
-        Assert.True(model.gameObject.activeInHierarchy);
-        Assert.Equal("item_canister_gray", Play.Sprite(model.GetComponent<XUISprite>()));
+        Assert.Equal("item_canister_gray", CanisterSprite());
         // Only one super laser item comes within a minute, and a drop counts as one.
         Play.Survive(61);
         Play.Player.SetPosition(new Vector2(300, 300));
@@ -247,10 +253,7 @@ public class BattleTests
         Play.Survive(6);
         Play.Do("key Space up");
         Assert.Equal(0, Play.Player.BulletCount);
-        ItemBehaviour other = Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot).Find(item => item.Item.TypeId == 104);
-        Transform model = other.TransformCached.Find("Model");
-        Assert.True(model.gameObject.activeInHierarchy);
-        Assert.Equal("item_canister", Play.Sprite(model.GetComponent<XUISprite>()));
+        Assert.Equal("item_canister", CanisterSprite());
     });
 
     [Fact]
