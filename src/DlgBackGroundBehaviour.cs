@@ -39,6 +39,7 @@ public class DlgBackGroundBehaviour : DlgBehaviourBase
         m_transformSpriteCached = this.transform.Find("Sprite");
         m_transformListCloudCached = this.transform.Find("List_Cloud");
         m_transformMaskRedCached = this.transform.Find("maskRed");
+        m_xuiSprite_GameZoneRed = this.GetUIObject("maskRed") as IXUISprite;
 	}
 
     public void ChangeColor( bool visible)

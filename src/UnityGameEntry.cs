@@ -217,9 +217,9 @@ public class UnityGameEntry : MonoBehaviour
 
             Singleton<ClientMain>.singleton.Exit();
             
-            // The process is killed only outside the editor; in the editor this would close the
-            // editor itself.
-            if (!Application.isEditor) System.Diagnostics.Process.GetCurrentProcess().Kill();
+            // The process is killed only outside the editor, after the log is closed; in the
+            // editor this would close the editor itself.
+            if (!Application.isEditor) { XLog.Close(); System.Diagnostics.Process.GetCurrentProcess().Kill(); }
 
         }
         catch (Exception e)
@@ -229,7 +229,7 @@ public class UnityGameEntry : MonoBehaviour
 
         }
 
-        // Runs even when exit throws, so the log is always closed last.
+        // Runs even when exit throws, so the log is always closed.
         XLog.Close();
     }
 }

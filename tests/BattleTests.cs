@@ -131,8 +131,9 @@ public class BattleTests
         Play.Do("wait 3.1");
         PlaneBase enemy = Play.Enemy(0, 40);
         Play.Do("wait 0.1");
-        Assert.True(Play.Player.Hp < Play.Player.HpMax);
-        Assert.True(enemy.Hp < enemy.HpMax);
+        // One hit each per contact: 25 scaled by the AI's ratio for the player, 25 for the AI.
+        Assert.Equal(Play.Player.HpMax - 25 * ((PlaneAI)enemy).DamageRatio / 100, Play.Player.Hp);
+        Assert.Equal(enemy.HpMax - 25, enemy.Hp);
         enemy.SetPosition(new Vector2(1000, 1000));
         Play.Survive(6.5f, false);
         Assert.Equal(Play.Player.HpMax, Play.Player.Hp);
@@ -174,13 +175,26 @@ public class BattleTests
         Assert.Equal("10", ((XUILabel)DlgItemInfo.singleton.uiBehaviour.m_Label_Count).text);
         Assert.Equal("icon_missile", Play.Sprite(DlgItemInfo.singleton.uiBehaviour.m_Sprite_Item));
         Play.Do("wait 0.5");
+        // A plane touching an item that is still shrinking away gets nothing, and a new item
+        // made meanwhile stays in place.
+        ItemManager.singleton.CreateNewItem(201, Play.Player.Pos, -Vector2.up);
+        Play.Do("wait 0.034");
+        PlaneBase enemy = Play.Enemy(0, 0);
+        int enemyPoint = enemy.Point;
+        Vector2 itemPos = Play.Player.Pos + new Vector2(500, 500);
+        ItemManager.singleton.CreateNewItem(104, itemPos, -Vector2.up);
+        Play.Do("wait 0.2");
+        Assert.Equal(enemyPoint, enemy.Point);
+        Assert.Contains(Children<ItemBehaviour>(UnityGameEntry.Instance.ItemsRoot),
+            item => item.Item != null && item.TransformCached.localPosition.x == itemPos.x);
+        enemy.SetPosition(new Vector2(1000, 1000));
         ItemManager.singleton.CreateNewItem(102, Play.Player.Pos, -Vector2.up);
         Play.Do("wait 0.5");
         Assert.Equal(20, Play.Player.BulletCount);
         ItemManager.singleton.CreateNewItem(201, Play.Player.Pos, -Vector2.up);
         Play.Do("wait 0.5");
         Assert.Equal(Play.Player.HpMax, Play.Player.Hp);
-        Assert.Equal(30, Play.Player.Point);
+        Assert.Equal(40, Play.Player.Point);
     });
 
     [Fact]
@@ -240,6 +254,11 @@ public class BattleTests
         Play.Do("wait 0.067", "key Space down", "wait 0.034", "key Space up");
         Assert.Equal(hp, Play.Player.Hp);
         Assert.True(enemy.Hp < enemy.HpMax);
+        // Two lasers fired together each show a beam of their own.
+        Play.Do("wait 0.7");
+        enemy.AddItem(103);
+        Assert.True(Play.Player.Shot() && enemy.Shot());
+        Assert.Equal(2, Children<LaserBehaviour>(UnityGameEntry.Instance.BulletsRoot).Count);
     });
 
     [Fact]
@@ -265,11 +284,21 @@ public class BattleTests
         Play.Enemy(1000, 0).Point = 10000;
         Play.Player.Hp = 200;
         StarManager.singleton.CreateNewStar(Play.Player.Pos + new Vector2(0, 40));
-        Play.Do("wait 0.1");
+        Play.Do("wait 0.034");
         Assert.Equal(5, Play.Player.Point);
         Assert.Equal(220, Play.Player.Hp);
         Assert.True(Play.Player.IsStar);
-        Play.Do("wait 1.2");
+        // A plane touching a star that is still shrinking away gets nothing, and a new star made
+        // meanwhile stays in place.
+        PlaneBase enemy = Play.Enemy(0, 0);
+        Vector2 starPos = Play.Player.Pos + new Vector2(500, 500);
+        StarManager.singleton.CreateNewStar(starPos);
+        Play.Do("wait 0.2");
+        Assert.False(enemy.IsStar);
+        Assert.Contains(Children<StarBehaviour>(UnityGameEntry.Instance.ItemsRoot),
+            star => ((Vector2)star.TransformCached.localPosition - starPos).magnitude < 1);
+        enemy.SetPosition(new Vector2(1000, 1000));
+        Play.Do("wait 1");
         Assert.False(Play.Player.IsStar);
         // A dive held for over a second rushes too.
         PlaneRole.singleton.ChangeDirection(Vector2.down);

@@ -38,12 +38,26 @@ public class RuleTests
         options.PlaneId = 4;
         options.MuteSound = true;
         options.ShowCount = 12;
-        options.FirstLoginTime = new DateTime(2026, 3, 2, 8, 5, 9);
+        options.FirstLoginTime = new DateTime(2026, 3, 2, 8, 5, 9, DateTimeKind.Local);
         options.HasInvitedByFB = true;
         options.ReachedStepId.Add(3);
         options.ReachedStepId.Add(7);
-        options.SaveUserConfig();
-        UserOptions saved = Play.Saved();
+        // Away from UTC, the time read back keeps its value through another save.
+        string tz = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+        TimeZoneInfo.ClearCachedData();
+        UserOptions saved;
+        try
+        {
+            options.SaveUserConfig();
+            Play.Saved().SaveUserConfig();
+            saved = Play.Saved();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
+        }
         Assert.True(saved.HasSet);
         Assert.Equal("Pilot", saved.UserId);
         Assert.Equal(33u, saved.Exp);

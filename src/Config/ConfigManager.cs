@@ -67,15 +67,16 @@ namespace Config
                 {
                     case "planeaicount":
                         {
-                            // The number conversions use the current culture and throw on text
-                            // that can't be parsed. That exception escapes Load and is caught by
-                            // LoadXml, which stops the rest of the file.
+                            // Fractions are read with a point whatever the culture. The number
+                            // conversions throw on text that can't be parsed. That exception
+                            // escapes Load and is caught by LoadXml, which stops the rest of the
+                            // file.
                             PlaneAICount = System.Convert.ToUInt32(childNode.InnerText);
                             break;
                         }
                     case "itemspeed":
                         {
-                            this.ItemSpeed = (float)System.Convert.ToDouble(childNode.InnerText);
+                            this.ItemSpeed = (float)System.Convert.ToDouble(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         }
                     case "itemhp":
@@ -145,7 +146,7 @@ namespace Config
                         }
                     case "screenratio":
                         {
-                            this.ScreenRatio = (float)System.Convert.ToDouble(childNode.InnerText);
+                            this.ScreenRatio = (float)System.Convert.ToDouble(childNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         }
                 }
@@ -195,8 +196,8 @@ namespace Config
                 XmlDocument xmlDoc = new XmlDocument();
                 // With no resolver, external DTDs and entities are never fetched while parsing.
                 xmlDoc.XmlResolver = null;
-                var stream = CustomFileReader.OpenFile(ResourceManager.GetFullPath(strConfigFile, false));
-                xmlDoc.Load(stream);
+                using (var stream = CustomFileReader.OpenFile(ResourceManager.GetFullPath(strConfigFile, false)))
+                    xmlDoc.Load(stream);
 
                 // Only a top-level "Root" element is accepted. Names in the XPath are matched with
                 // case.

@@ -216,8 +216,8 @@ namespace norleTia
                                 break;
                             case "firstlogintime":
                                 // Parsed with the current culture, which reads back the format
-                                // written by the save.
-                                m_dateTimeFirstLogin = DateTime.Parse(value);
+                                // written by the save, as the local time it was written in.
+                                m_dateTimeFirstLogin = DateTime.Parse(value, null, System.Globalization.DateTimeStyles.AssumeLocal);
                                 break;
                             case "hasinvitedbyfb":
                                 m_bHasInvitedByFB = Convert.ToInt32(value) != 0;

@@ -77,11 +77,11 @@ namespace Client.Bullet
 
         /// <summary>
         /// Returns with the bomb left live when either side is missing or in error, when the target
-        /// fired it, or when the attacker no longer exists.
+        /// is already dead or fired it, or when the attacker no longer exists.
         /// </summary>
         public static void ProcessBomb(BombBehaviour bombBehaviour, PlaneBase targetPlane)
         {
-            if (null == bombBehaviour || targetPlane == null || targetPlane.IsError)
+            if (null == bombBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.IsDead)
             {
                 return;
             }

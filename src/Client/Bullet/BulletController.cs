@@ -105,7 +105,7 @@ namespace Client.Bullet
 
         public static void ProcessBullet(BulletBehaviour bulletBehaviour, Plane.PlaneBase targetPlane)
         {
-            if(null == bulletBehaviour || targetPlane == null || targetPlane.IsError)
+            if(null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.IsDead)
             {
                 return;
             }

@@ -95,8 +95,8 @@ namespace Client.Bullet
         public static void ProcessBullet(ImpulseBehaviour bulletBehaviour, PlaneBase targetPlane)
         {
             // A shot never damages the plane that fired it, and does nothing to a plane flagged
-            // IsError.
-            if (null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.Id == bulletBehaviour.PlaneId)
+            // IsError or already dead.
+            if (null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.IsDead || targetPlane.Id == bulletBehaviour.PlaneId)
             {
                 return;
             }

@@ -42,6 +42,7 @@ namespace Client.Bullet
             else
             {
                 LaserController.DeleteBullet(this);
+                return;
             }
             // With the default lifetime of 0.1 s, the beam usually vanishes by time before
             // distance runs out.

@@ -79,9 +79,6 @@ namespace Client.Bullet
             }
             // The beam visual is spawned after damage is dealt. It only shows the shot.
             LaserBehaviour bulletBehaviour = CreateNewLaserBehaviour();
-            // The new beam is pushed back into the pool list while it is active, so
-            // CreateNewLaserBehaviour can hand out a beam that is still on screen.
-            m_linkedListBullet.AddFirst(bulletBehaviour);
             bulletBehaviour.TransformCached.localPosition = new Vector3(vec2SrcPos.x, vec2SrcPos.y, 0f);
             bulletBehaviour.Direction = vec2Direction.normalized;
             bulletBehaviour.Distance = distance;

@@ -108,8 +108,9 @@ namespace Client.Bullet
         /// <param name="targetPlane"></param>
         public static void ProcessBullet(MissileBehaviour bulletBehaviour, PlaneBase targetPlane)
         {
-            // A missile never hits its own shooter, and ignores targets flagged IsError.
-            if (null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.Id == bulletBehaviour.PlaneId)
+            // A missile never hits its own shooter, and ignores targets flagged IsError or already
+            // dead.
+            if (null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.IsDead || targetPlane.Id == bulletBehaviour.PlaneId)
             {
                 return;
             }

@@ -85,7 +85,7 @@ namespace Client.Bullet
 
         public static void ProcessBullet(SuperLaserBehaviour bulletBehaviour, PlaneBase targetPlane)
         {
-           if(null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.Id == bulletBehaviour.PlaneId) return;
+           if(null == bulletBehaviour || targetPlane == null || targetPlane.IsError || targetPlane.IsDead || targetPlane.Id == bulletBehaviour.PlaneId) return;
 
            var srcPlane = PlaneManager.singleton.GetPlane(bulletBehaviour.PlaneId);
            if (srcPlane == null || srcPlane.IsError) return;
@@ -99,8 +99,7 @@ namespace Client.Bullet
             else if (!srcPlane.Role && !targetPlane.Role)
                 ratio = 50;
             targetPlane.Hp -= bulletBehaviour.Damage * ratio / 100;
-            // Checked right after this hit, so every later hit on a plane that is already dead
-            // also reports a kill again.
+            // Planes already dead are skipped above, so only the killing hit reports the kill.
             if (targetPlane.IsDead)
             {
                 srcPlane.OnKillEnemy(targetPlane);

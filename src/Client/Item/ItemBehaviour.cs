@@ -158,8 +158,8 @@ namespace Client.Item
 			Vector3 v3Direction = new Vector3(0f, -1.0f, 0f);
 			m_transformCached.localPosition += v3Direction * fOffset;
 			// Once below the negative half screen length the item is hidden and removed from
-			// ItemManager.
-			if (m_transformCached.localPosition.y < -DlgBase<DlgBackGround, DlgBackGroundBehaviour>.singleton.ScreenHalfLength)
+			// ItemManager; a collected one is left to its shrink.
+			if (null != Item && m_transformCached.localPosition.y < -DlgBase<DlgBackGround, DlgBackGroundBehaviour>.singleton.ScreenHalfLength)
 			{
 				gameObject.SetActive(false);
 

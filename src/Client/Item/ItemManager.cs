@@ -135,6 +135,9 @@ namespace Client.Item
             m_dicAllItem.Remove(item.ID);
 
             ItemBehaviour itemBehaviour = item.Behaviour;
+            // The behaviour lets go of the item, so a touch or the bottom edge during the shrink
+            // does nothing more.
+            itemBehaviour.Item = null;
             if (null != plane)
                 itemBehaviour.SetGameObjectDisapear(plane);
             else
@@ -221,7 +224,8 @@ namespace Client.Item
         {
             ItemBehaviour instanceOfItemBehaviour = null;
 
-            if (m_linkedListCachedItemBehaviour.Count > 0)
+            // One still shrinking toward its plane stays in the pool until it is hidden.
+            if (m_linkedListCachedItemBehaviour.Count > 0 && !m_linkedListCachedItemBehaviour.First.Value.GameObjectCached.activeSelf)
             {
                 // 从链表头获得一个instanceOfItemBehaviour
                 instanceOfItemBehaviour = m_linkedListCachedItemBehaviour.First.Value;

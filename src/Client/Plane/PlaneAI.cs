@@ -94,8 +94,8 @@ namespace Client.Plane
             // which IsError keeps from being shot at.
             var targetPos = target.Pos;
             var distance = (targetPos - Pos).magnitude;
-            // Shoots from up to 1.5 times weapon range, and the target may still be dead.
-            if ((distance < m_weaponControl.ShotDistance * 1.5f) && !target.IsError)
+            // Shoots from up to 1.5 times weapon range, at a live target only.
+            if ((distance < m_weaponControl.ShotDistance * 1.5f) && !target.IsError && !target.IsDead)
             {
                 Shot();
             }

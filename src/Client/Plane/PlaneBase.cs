@@ -714,8 +714,8 @@ namespace Client.Plane
                     m_vect2Speed.y = Mathf.Lerp(m_vect2Speed.y, -600, (Time.time - m_fCrashStartTime) * 1);
                     m_vect2Speed.x = Mathf.Lerp(m_vect2Speed.x, 0, (Time.time - m_fCrashStartTime) * 0.5f);
 
-                    // A crashing plane below the top edge minus 10 is killed at once.
-                    if (Pos.y < DlgBackGround.singleton.ScreenHalfLength - 10)
+                    // A crashing plane is killed once it falls 10 below the bottom edge.
+                    if (Pos.y < -DlgBackGround.singleton.ScreenHalfLength - 10)
                     {
                         Hp = 0;
                     }

@@ -116,8 +116,7 @@ namespace Client.Plane
             // 45 and use "45_135".
             float fAngle = Vector2.Angle(Vector2.up, dirShow.normalized);     
             // Each sprite covers a 15-degree band near the top and the matching band near the
-            // bottom. An angle of exactly 165, 150, 135 or 120 matches none of the ranges, so the
-            // sprite is left as it was.
+            // bottom; "90" covers 75 to 105 both included.
             if ((0f <= fAngle && fAngle < 15f) || (165f < fAngle && fAngle <= 180f))
             {
                 m_xuiSprite.SetSprite("0_180");
@@ -138,7 +137,7 @@ namespace Client.Plane
             {
                 m_xuiSprite.SetSprite("60_120");
             }
-            else if (75f <= fAngle && fAngle < 105f)
+            else if (75f <= fAngle && fAngle <= 105f)
             {
                 m_xuiSprite.SetSprite("90");
             }
@@ -385,6 +384,10 @@ namespace Client.Plane
                 return;
             if (null == m_plane || m_plane.IsCrash)
                 return;
+            // Both planes get this message; only the one with the lower id applies the damage to
+            // both, so each loses HP once per contact.
+            if (m_plane.Id > another_plane.Id)
+                return;
             //硬直不扣血
             int fHp = m_plane.Hp;
             int nHp = another_plane.Hp;
@@ -404,8 +407,8 @@ namespace Client.Plane
                 m_plane.Hp -= 25 * nRatio / 100;
             }
 
-            // nRatio carries over from the block above and is only reset under its own conditions,
-            // so the other plane's damage can reuse the ratio chosen for this plane.
+            // The other plane's damage starts again from the default ratio.
+            nRatio = 100;
             if (!another_plane.IsInImpulse)
             {
                 if (another_plane.Role)

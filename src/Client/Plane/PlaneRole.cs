@@ -331,7 +331,7 @@ namespace Client.Plane
                 var data = DataRankManager.Instance.GetDataByLevel(nLevel);
                 if (null != data)
                 {
-                    if (nTotalExp < nNextLevelNeedTotalExp + data.Exp)
+                    if (nTotalExp < nNextLevelNeedTotalExp + data.Exp || null == DataRankManager.Instance.GetDataByLevel(nLevel + 1))
                     {
                         break;
                     }

@@ -73,7 +73,7 @@ namespace Client.Scene
 
                     if (elementStep.HasAttribute("time"))
                     {
-                        result.Time = (float)Convert.ToDouble(elementStep.GetAttribute("time"));
+                        result.Time = (float)Convert.ToDouble(elementStep.GetAttribute("time"), System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     //Load

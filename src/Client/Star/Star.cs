@@ -175,7 +175,8 @@ namespace Client.Star
 
 		public void ProcessPlaneStar(StarBehaviour starBehaviour, PlaneBase plane)
 		{
-			if (null == starBehaviour || plane == null)
+			// A star already taken and still shrinking gives nothing more.
+			if (null == starBehaviour || plane == null || !m_setAllStar.Contains(starBehaviour))
 				return;
 
 			plane.AddStar();
@@ -187,9 +188,9 @@ namespace Client.Star
 		{
 			StarBehaviour itemBehaviour = null;
 
-            // Cached stars are reused oldest first. Only when none are cached is a new one made
-            // from the prefab under ItemsRoot.
-            if (m_linkedListCachedItemBehaviour.Count > 0)
+            // Cached stars are reused oldest first, once their shrink has hidden them. Otherwise a
+            // new one is made from the prefab under ItemsRoot.
+            if (m_linkedListCachedItemBehaviour.Count > 0 && !m_linkedListCachedItemBehaviour.First.Value.GameObjectCached.activeSelf)
 			{
 				itemBehaviour = m_linkedListCachedItemBehaviour.First.Value;
 				m_linkedListCachedItemBehaviour.RemoveFirst();

@@ -41,8 +41,8 @@ namespace Game.Data
                 // With no resolver, external DTDs and entities are not fetched while loading.
                 xmlDoc.XmlResolver = null;
 
-                Stream stream = CustomFileReader.OpenFile(ResourceManager.GetFullPath(file, false));
-                xmlDoc.Load(stream);
+                using (Stream stream = CustomFileReader.OpenFile(ResourceManager.GetFullPath(file, false)))
+                    xmlDoc.Load(stream);
 
                 OnLoadFinishEventHandler(xmlDoc);
             }
