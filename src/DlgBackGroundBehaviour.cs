@@ -63,7 +63,7 @@ public class DlgBackGroundBehaviour : DlgBehaviourBase
         // Only ratios above 1 move the node: a ratio of 1.2 lowers it by 0.2 * 1500 = 300 units,
         // and ratios of 1 or less leave it in place.
         float delta = Mathf.Max(size - 1, 0);
-        float deltaY = delta * DlgBackGround.singleton.ScreenHaflLengthCriterion;
+        float deltaY = delta * DlgBackGround.singleton.ScreenHalfLengthCriterion;
         transformYunCached.localPosition -= new Vector3(0, deltaY, 0);
     }
 

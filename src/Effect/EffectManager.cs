@@ -66,7 +66,7 @@ namespace Effect
             if (Enum.IsDefined(typeof(EKillShowType), nEffectId))
             {
                 string strName = ((EKillShowType)nEffectId).ToString();
-                DlgKillShow.singleton.AddSkillShow((DlgKillShow.EKillShowType)Enum.Parse(typeof(DlgKillShow.EKillShowType), strName));
+                DlgKillShow.singleton.AddKillShow((DlgKillShow.EKillShowType)Enum.Parse(typeof(DlgKillShow.EKillShowType), strName));
                 return;
             }
             if ((int)EffectId.Bomb != nEffectId)

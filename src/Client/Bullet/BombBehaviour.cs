@@ -79,8 +79,8 @@ namespace Client.Bullet
             // Motion is always straight down in local space at m_fSpeed; Direction does not steer
             // it.
             float fMoveDistance = m_fSpeed * Time.deltaTime;
-            Vector3 vec3Left = new Vector3(0f, -1f, 0.0f);
-            m_transformCached.localPosition += vec3Left * fMoveDistance;
+            Vector3 vec3Down = new Vector3(0f, -1f, 0.0f);
+            m_transformCached.localPosition += vec3Down * fMoveDistance;
 
             // Recycled once below the bottom edge, taken as minus the background's
             // ScreenHalfLength.

@@ -75,10 +75,10 @@ namespace Client.Bullet
             bullet.TransformCached.localPosition = new Vector3(vec2SrcPos.x, vec2SrcPos.y, 0f);
             // Starts again from the unrotated vec2Direction, so each side bullet is offset from
             // the centre and the turns do not add up.
-            Vector3 vectOrgin = vec2Direction;
+            Vector3 vec3SideDirection = vec2Direction;
             // +15° about Z turns counterclockwise, e.g. (0,1) becomes about (-0.26, 0.97).
-            vectOrgin = Quaternion.Euler(0f, 0f, 15f) * vectOrgin;
-            bullet.Direction = new Vector2(vectOrgin.x, vectOrgin.y);
+            vec3SideDirection = Quaternion.Euler(0f, 0f, 15f) * vec3SideDirection;
+            bullet.Direction = new Vector2(vec3SideDirection.x, vec3SideDirection.y);
             bullet.Distance = ShotDistance;
 
             // 设置子弹显示
@@ -91,10 +91,10 @@ namespace Client.Bullet
             bullet.PlaneId = m_plane.Id;
             bullet.Damage = DamageValue;
             bullet.TransformCached.localPosition = new Vector3(vec2SrcPos.x, vec2SrcPos.y, 0f);
-            vectOrgin = vec2Direction;
+            vec3SideDirection = vec2Direction;
             // -15° turns clockwise, e.g. (0,1) becomes about (0.26, 0.97).
-            vectOrgin = Quaternion.Euler(0f, 0f, -15f) * vectOrgin;
-            bullet.Direction = new Vector2(vectOrgin.x, vectOrgin.y);
+            vec3SideDirection = Quaternion.Euler(0f, 0f, -15f) * vec3SideDirection;
+            bullet.Direction = new Vector2(vec3SideDirection.x, vec3SideDirection.y);
             bullet.Distance = ShotDistance;
 
             // 设置子弹显示

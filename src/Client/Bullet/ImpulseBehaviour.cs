@@ -60,7 +60,7 @@ namespace Client.Bullet
         void Update()
         {
             // 设置子弹的移动
-            Plane.PlaneBase planeAtack = Singleton<Plane.PlaneManager>.singleton.GetPlane(PlaneId);
+            Plane.PlaneBase planeAttack = Singleton<Plane.PlaneManager>.singleton.GetPlane(PlaneId);
 
             // 目前射击距离
             float fMoveDistance = m_fSpeed * Time.deltaTime;
@@ -70,16 +70,16 @@ namespace Client.Bullet
 
             // Removed when the lifetime passes, when the owner is missing, in error or dead, or
             // when range runs out.
-            if (Time.time - m_fSpawnTime > m_fLifeTime || planeAtack == null || planeAtack.IsError || planeAtack.IsDead || m_fDistance < 0.0f)
+            if (Time.time - m_fSpawnTime > m_fLifeTime || planeAttack == null || planeAttack.IsError || planeAttack.IsDead || m_fDistance < 0.0f)
             {
                 ImpulseController.DeleteBullet(this);
             }
             else
             {
                 // 设置角度
-                float angle = Vector2.Angle(Vector2.up, planeAtack.ShotDirection);
+                float angle = Vector2.Angle(Vector2.up, planeAttack.ShotDirection);
 
-                if (planeAtack.ShotDirection.x > 0.0f)
+                if (planeAttack.ShotDirection.x > 0.0f)
                 {
                     angle = -angle;
                 }
@@ -87,7 +87,7 @@ namespace Client.Bullet
                 m_transformCached.localEulerAngles = new Vector3(0.0f, 0.0f, angle);
 
                 // 设置显示位置
-                m_transformCached.localPosition = planeAtack.Pos;
+                m_transformCached.localPosition = planeAttack.Pos;
             }
         }
 

@@ -45,11 +45,11 @@ namespace Client.Bullet
             m_fLastShotTime = Time.time;
             // The source point is converted from UI space to world space before the physics
             // raycast.
-            Vector2 vec2OneCoodinate = UIManager.singleton.UIRoot.TransformPoint(vec2SrcPos);
+            Vector2 vec2WorldPos = UIManager.singleton.UIRoot.TransformPoint(vec2SrcPos);
             float distance = ShotDistance;
             // Raycast length is ShotDistance/320, so 300 gives about 0.94 world units. Every hit
             // along the ray is returned, not just the first.
-            m_raycastHits = Physics2D.RaycastAll(vec2OneCoodinate, vec2Direction, ShotDistance / 320f, m_nLayerMask);
+            m_raycastHits = Physics2D.RaycastAll(vec2WorldPos, vec2Direction, ShotDistance / 320f, m_nLayerMask);
             foreach (RaycastHit2D hit in m_raycastHits)
             {
                 PlaneBehaviour planeBehaviour = hit.transform.GetComponent<PlaneBehaviour>();
@@ -92,14 +92,14 @@ namespace Client.Bullet
         /// <summary>
         /// Deactivates a beam and appends it to the pool.
         /// </summary>
-        public static void DeleteBullet(LaserBehaviour bomb)
+        public static void DeleteBullet(LaserBehaviour laser)
         {
-            if (null == bomb)
+            if (null == laser)
             {
                 return;
             }
-            bomb.GameObjectCached.SetActive(false);
-            m_linkedListBullet.AddLast(bomb);
+            laser.GameObjectCached.SetActive(false);
+            m_linkedListBullet.AddLast(laser);
         }
 
         static string m_strBulletModelPath = "Model/Weapon/Bullet/LaserBullet";

@@ -91,14 +91,14 @@ namespace Client.Bullet
         /// Deactivates the missile and appends it to the pool. It does not detach it from any
         /// plane.
         /// </summary>
-        public static void DeleteBullet(MissileBehaviour bomb)
+        public static void DeleteBullet(MissileBehaviour missile)
         {
-            if (null == bomb)
+            if (null == missile)
             {
                 return;
             }
-            bomb.GameObjectCached.SetActive(false);
-            m_linkedListBullet.AddLast(bomb);
+            missile.GameObjectCached.SetActive(false);
+            m_linkedListBullet.AddLast(missile);
         }
 
         /// <summary>

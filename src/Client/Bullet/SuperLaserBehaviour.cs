@@ -150,10 +150,10 @@ namespace Client.Bullet
         /// </summary>
         void OnTriggerEnter2D(Collider2D other)
         {
-            var target_plane = other.gameObject.GetComponent<PlaneBehaviour>();
-            if(null == target_plane) return;
+            var planeBehaviour = other.gameObject.GetComponent<PlaneBehaviour>();
+            if(null == planeBehaviour) return;
 
-            SuperLaserController.ProcessBullet(this, target_plane.PlaneBase);
+            SuperLaserController.ProcessBullet(this, planeBehaviour.PlaneBase);
         }
     }
 }

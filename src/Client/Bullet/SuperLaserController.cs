@@ -72,15 +72,15 @@ namespace Client.Bullet
         /// Not removed from the pool check, so returning the same beam twice would put it in the
         /// pool twice.
         /// </summary>
-        public static void DeleteBullet(SuperLaserBehaviour bomb)
+        public static void DeleteBullet(SuperLaserBehaviour superLaser)
         {
-            if (null == bomb)
+            if (null == superLaser)
             {
                 return;
             }
 
-            bomb.GameObjectCached.SetActive(false);
-            m_linkedListBullet.AddLast(bomb);
+            superLaser.GameObjectCached.SetActive(false);
+            m_linkedListBullet.AddLast(superLaser);
         }
 
         public static void ProcessBullet(SuperLaserBehaviour bulletBehaviour, PlaneBase targetPlane)

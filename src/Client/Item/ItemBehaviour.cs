@@ -185,7 +185,7 @@ namespace Client.Item
 
 			ItemManager.singleton.ProcessPlaneItem(Item, planeBehaviourOther.PlaneBase);
 		}
-		public void SetGameObjectDisapear(PlaneBase plane)
+		public void SetGameObjectDisappear(PlaneBase plane)
 		{
 			// Stopping earlier coroutines keeps two shrink animations from running at once; an
 			// inactive object starts none.

@@ -23,7 +23,7 @@ namespace Client.Item
 
         private Dictionary<uint, Item> m_dicAllItem = new Dictionary<uint, Item>();
 
-        private uint m_unAllocEnmeyId = 1;
+        private uint m_unAllocItemId = 1;
 
         private bool m_hasSuperLaser = false;
 
@@ -139,7 +139,7 @@ namespace Client.Item
             // does nothing more.
             itemBehaviour.Item = null;
             if (null != plane)
-                itemBehaviour.SetGameObjectDisapear(plane);
+                itemBehaviour.SetGameObjectDisappear(plane);
             else
                 itemBehaviour.gameObject.SetActive(false);
 
@@ -194,7 +194,7 @@ namespace Client.Item
             }
 
             // 创建一个新的道具对象，插入到全部道具信息管理类里面去
-            Item item = new Item(m_unAllocEnmeyId++, unTypeId, itemBehaviour);
+            Item item = new Item(m_unAllocItemId++, unTypeId, itemBehaviour);
             m_dicAllItem.Add(item.ID, item);
         }
 

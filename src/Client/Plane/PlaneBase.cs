@@ -111,7 +111,7 @@ namespace Client.Plane
                 {
                     // Shots start just ahead of the visible nose, past the collider size plus 2
                     // units, so the shooter's own collider is not hit at spawn.
-                    vec = m_vec2Pos + m_vec2ModelShowDir * (m_planeBehaviour.BoxColliderSize + 2);
+                    vec = m_vec2Pos + m_vec2ModelShowDir * (m_planeBehaviour.ColliderRadius + 2);
                 }
                 return vec;
             }
@@ -734,14 +734,14 @@ namespace Client.Plane
                         speed *= m_fRushFactor;
                     }
 
-                    float acclelerate = 1f; //正常状态下，加速度不变
+                    float accelerate = 1f; //正常状态下，加速度不变
                     // A sharp turn above 45 degrees gives a 1.5 times boost; the other branches
                     // leave the factor at 1.
-                    if (deflect > 45f) acclelerate = 1.5f; //加速飞行
+                    if (deflect > 45f) accelerate = 1.5f; //加速飞行
 
-                    else if (deflect > 20f) acclelerate = 1f; //正常飞行，加速度不变
+                    else if (deflect > 20f) accelerate = 1f; //正常飞行，加速度不变
 
-                    else acclelerate = 1f; //正常飞行，加速度不变
+                    else accelerate = 1f; //正常飞行，加速度不变
 
                     //俯冲
                     Vector2 dir = m_vec2ModelShowDir.normalized;
@@ -775,7 +775,7 @@ namespace Client.Plane
                     }
                     // Speed drops as the turn widens, e.g. speed 240 with a 90 degree gap and the
                     // 1.5 boost gives 240 * 0.5 * 1.5 = 180.
-                    m_vect2Speed = m_vec2ModelShowDir.normalized * speed * (180f - deflect) / 180f * acclelerate; //角度直接影响速度
+                    m_vect2Speed = m_vec2ModelShowDir.normalized * speed * (180f - deflect) / 180f * accelerate; //角度直接影响速度
 
                     if (Pos.y < -DlgBackGround.singleton.ScreenHalfLength - 10)
                     {
@@ -800,7 +800,7 @@ namespace Client.Plane
                 float ratio = ConfigManager.singleton.MyConfigData.ScreenRatio;
                 float ratioView = Mathf.Max(ConfigManager.singleton.MyConfigData.ScreenRatio - 1, 0f);
                 if (Pos.x < -DlgBackGround.singleton.ScreenHalfLength || Pos.x > DlgBackGround.singleton.ScreenHalfLength
-                    || Pos.y > (1280 + ratioView * DlgBackGround.singleton.ScreenHaflLengthCriterion))
+                    || Pos.y > (1280 + ratioView * DlgBackGround.singleton.ScreenHalfLengthCriterion))
                 {
                     if (m_bHasInDeadRange)
                     {

@@ -25,10 +25,10 @@ namespace Client.Plane
             get { return m_gameObjectCached; }
         }
         //碰撞盒子
-        public float BoxColliderSize
+        public float ColliderRadius
         {
             // Falls back to a radius of 28 when Awake found no CircleCollider2D on this object.
-            get { return (null != m_boxCollider) ? m_boxCollider.radius : 28f; }
+            get { return (null != m_circleCollider) ? m_circleCollider.radius : 28f; }
         }
         public Transform TransCached
         {
@@ -43,9 +43,9 @@ namespace Client.Plane
 
         public void EnableCollider(bool bEnable)
         {
-            if (m_boxCollider != null)
+            if (m_circleCollider != null)
             {
-                m_boxCollider.enabled = bEnable;
+                m_circleCollider.enabled = bEnable;
             }
         }
         //更新飞机朝向
@@ -93,12 +93,12 @@ namespace Client.Plane
         {
             if (bCrash)
             {
-                float fEslapeTime = 0.2f;
+                float fElapseTime = 0.2f;
                 float fScale = 1.0f;
-                yield return new WaitForSeconds(fEslapeTime);
+                yield return new WaitForSeconds(fElapseTime);
                 float tempY = dir.y - fScale;
                 UpdateModelDir(new Vector2(dir.x, tempY));
-                yield return new WaitForSeconds(fEslapeTime);
+                yield return new WaitForSeconds(fElapseTime);
                 tempY = dir.y + fScale;
                 UpdateModelDir(new Vector2(dir.x, tempY));
             }
@@ -265,10 +265,10 @@ namespace Client.Plane
 
 
             //头部进度条
-            Transform xuiProgressHp = this.transform.Find("ProgressBar_Hp");
-            if (null != xuiProgressHp)
+            Transform transProgressHp = this.transform.Find("ProgressBar_Hp");
+            if (null != transProgressHp)
             {
-                m_xuiProgressHp = xuiProgressHp.GetComponent("XUIProgress") as IXUIProgress;
+                m_xuiProgressHp = transProgressHp.GetComponent("XUIProgress") as IXUIProgress;
             }
             if (null == m_xuiProgressHp)
             {
@@ -281,10 +281,10 @@ namespace Client.Plane
 
 
             //头部名字
-            Transform xuiLabelName = this.transform.Find("Label_Name");
-            if (null != xuiLabelName)
+            Transform transLabelName = this.transform.Find("Label_Name");
+            if (null != transLabelName)
             {
-                m_xuiLabelName = xuiLabelName.GetComponent("XUILabel") as IXUILabel;
+                m_xuiLabelName = transLabelName.GetComponent("XUILabel") as IXUILabel;
             }
             if (null == m_xuiLabelName)
             {
@@ -294,7 +294,7 @@ namespace Client.Plane
             xuiObjectBase = m_xuiLabelName as XUIObjectBase;
             xuiObjectBase.Init();
 
-            m_boxCollider = m_transformCached.GetComponent<CircleCollider2D>();
+            m_circleCollider = m_transformCached.GetComponent<CircleCollider2D>();
         }
         
         //开始
@@ -335,16 +335,16 @@ namespace Client.Plane
 
         public void FadeIn()
         {
-            if (null != m_boxCollider)
+            if (null != m_circleCollider)
             {
-                m_boxCollider.enabled = true;
+                m_circleCollider.enabled = true;
             }
         }
         public void FadeOut()
         {
-            if (null != m_boxCollider)
+            if (null != m_circleCollider)
             {
-                m_boxCollider.enabled = false;
+                m_circleCollider.enabled = false;
             }
             // The colliders are turned off before the 0.3 s fade to alpha 0, so a plane that is
             // fading out no longer triggers collision damage.
@@ -364,7 +364,7 @@ namespace Client.Plane
         //Cache
         private GameObject m_gameObjectCached = null; //飞机
         private Transform m_transformCached = null; //飞机朝向
-        private CircleCollider2D m_boxCollider = null;
+        private CircleCollider2D m_circleCollider = null;
         private Transform m_transformRaidCached = null; //激光束
         private WeaponTrail m_weaponTrail = null;
         private PlaneBase m_plane = null;

@@ -29,7 +29,7 @@ namespace Client.Plane
         /// <summary>
         /// Ids start at 1 and never repeat, so 0 never names a real plane.
         /// </summary>
-        private uint m_unAllocEnmeyId = 1;
+        private uint m_unAllocPlaneId = 1;
         private IXLog m_log = XLog.GetLog<PlaneManager>();
         private UInt32 m_nTopPointPlaneId = 0;//ai飞机积分最高的的敌人
         private UInt32 m_unTotalCount = 5;
@@ -67,7 +67,7 @@ namespace Client.Plane
 
         public PlaneBase CreatePlaneAI(int nPlaneTypeId)
         {
-            PlaneAI AI = new PlaneAI(m_unAllocEnmeyId++, nPlaneTypeId);
+            PlaneAI AI = new PlaneAI(m_unAllocPlaneId++, nPlaneTypeId);
             AI.SetActive(true);
             m_dicAllPlanes.Add(AI.Id, AI);
             m_bHasChanged = true;
@@ -81,7 +81,7 @@ namespace Client.Plane
 
         public PlaneBase CreatePlane(int nPlaneTypeId) 
         {
-            PlaneBase plane = new PlaneBase(m_unAllocEnmeyId++, nPlaneTypeId);
+            PlaneBase plane = new PlaneBase(m_unAllocPlaneId++, nPlaneTypeId);
             plane.SetActive(true);
             m_dicAllPlanes.Add(plane.Id,plane);
             m_bHasChanged = true;

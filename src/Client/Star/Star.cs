@@ -44,14 +44,14 @@ namespace Client.Star
 			StarManager.singleton.ProcessPlaneStar(this, planeBehav.PlaneBase);
 		}
 
-		public void SetGameObjectDisapear()
+		public void SetGameObjectDisappear()
 		{
             // Stopping first means a repeated call restarts the shrink instead of running two at
             // once. Unity cannot start a coroutine on an inactive object, so the call is skipped
             // in that case.
             StopAllCoroutines();
 		    if(gameObject.activeSelf)
-                StartCoroutine(ResetItemObject());
+                StartCoroutine(ResetStarObject());
 		}
 
         /// <summary>
@@ -59,18 +59,18 @@ namespace Client.Star
         /// gap toward the player. At 60 fps that is about 0.167 per frame, so a star at scale 1 is
         /// gone in about 6 frames.
         /// </summary>
-        IEnumerator ResetItemObject()
+        IEnumerator ResetStarObject()
 		{
 			Transform trans = gameObject.transform;
 			Vector3 scaleTemp;
-			float spped;
+			float offset;
 
 			while (trans.localScale.x > 0)
 			{
 				scaleTemp = trans.localScale;
-				spped = Time.deltaTime * 10;
-				scaleTemp.x -= spped;
-				scaleTemp.y -= spped;
+				offset = Time.deltaTime * 10;
+				scaleTemp.x -= offset;
+				scaleTemp.y -= offset;
 
 				// Stops before a zero or negative scale is written.
 				if(scaleTemp.x <= 0)
@@ -98,14 +98,14 @@ namespace Client.Star
 		/// <summary>
 		/// 已经设置为不显示的
 		/// </summary>
-		LinkedList<StarBehaviour> m_linkedListCachedItemBehaviour = new LinkedList<StarBehaviour>();
+		LinkedList<StarBehaviour> m_linkedListCachedStarBehaviour = new LinkedList<StarBehaviour>();
 
 		/// <summary>
 		/// 所有显示的物品
 		/// </summary>
 		HashSet<StarBehaviour> m_setAllStar = new HashSet<StarBehaviour>();
 
-		private float m_fSpawnItemLastTime = 0.0f;
+		private float m_fSpawnStarLastTime = 0.0f;
 
         IXLog m_log = XLog.GetLog<StarManager>();
 
@@ -113,13 +113,13 @@ namespace Client.Star
 		{
 			// Spawns at most one star per second, and only while fewer than 80 are shown. The
 			// timer is not reset at the cap, so a spawn follows as soon as the count drops.
-			if (Time.time - m_fSpawnItemLastTime < 1.0f)
+			if (Time.time - m_fSpawnStarLastTime < 1.0f)
 				return;
 
 			if (m_setAllStar.Count < 80)
 			{
 				RandomCreateStar();
-                m_fSpawnItemLastTime = Time.time;
+                m_fSpawnStarLastTime = Time.time;
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace Client.Star
 			foreach (StarBehaviour starBehaviour in m_setAllStar)
 			{
 				starBehaviour.gameObject.SetActive(false);
-				m_linkedListCachedItemBehaviour.AddLast(starBehaviour);
+				m_linkedListCachedStarBehaviour.AddLast(starBehaviour);
 			}
             m_setAllStar.Clear();
 		}
@@ -156,8 +156,8 @@ namespace Client.Star
 
 			m_setAllStar.Remove(starBehaviour);
 
-			starBehaviour.SetGameObjectDisapear();
-			m_linkedListCachedItemBehaviour.AddLast(starBehaviour);
+			starBehaviour.SetGameObjectDisappear();
+			m_linkedListCachedStarBehaviour.AddLast(starBehaviour);
 
 			return ;
 		}
@@ -186,35 +186,35 @@ namespace Client.Star
 
 		private StarBehaviour GetNewStarBehaviour()
 		{
-			StarBehaviour itemBehaviour = null;
+			StarBehaviour starBehaviour = null;
 
             // Cached stars are reused oldest first, once their shrink has hidden them. Otherwise a
             // new one is made from the prefab under ItemsRoot.
-            if (m_linkedListCachedItemBehaviour.Count > 0 && !m_linkedListCachedItemBehaviour.First.Value.GameObjectCached.activeSelf)
+            if (m_linkedListCachedStarBehaviour.Count > 0 && !m_linkedListCachedStarBehaviour.First.Value.GameObjectCached.activeSelf)
 			{
-				itemBehaviour = m_linkedListCachedItemBehaviour.First.Value;
-				m_linkedListCachedItemBehaviour.RemoveFirst();
+				starBehaviour = m_linkedListCachedStarBehaviour.First.Value;
+				m_linkedListCachedStarBehaviour.RemoveFirst();
 
-                itemBehaviour.GameObjectCached.SetActive(true);
-                return itemBehaviour;
+                starBehaviour.GameObjectCached.SetActive(true);
+                return starBehaviour;
             }
 
-			GameObject itemPrefab = Resources.Load(m_strStarModelPath) as GameObject;
-			if (null == itemPrefab)
+			GameObject starPrefab = Resources.Load(m_strStarModelPath) as GameObject;
+			if (null == starPrefab)
 			{
 				m_log.Error(string.Format("null == starPrefab:{0}", m_strStarModelPath));
 			}
 
-			GameObject go = GameObject.Instantiate(itemPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject go = GameObject.Instantiate(starPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 			Transform trans = go.transform;
 			trans.parent = UnityGameEntry.Instance.ItemsRoot;
 			trans.localPosition = Vector3.zero;
 			trans.localScale = Vector3.one;
 			trans.localEulerAngles = Vector3.zero;
 
-			itemBehaviour = go.AddComponent<StarBehaviour>();
+			starBehaviour = go.AddComponent<StarBehaviour>();
 
-			return itemBehaviour;
+			return starBehaviour;
 		}
 	}
 }

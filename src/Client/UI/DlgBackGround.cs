@@ -15,14 +15,14 @@ namespace Client.UI
         /// <summary>
         /// Base half-extent of the cloud field before scaling by the configured screen ratio.
         /// </summary>
-        public int ScreenHaflLengthCriterion
+        public int ScreenHalfLengthCriterion
         {
             get { return 1500; }
         }
         public float ScreenHalfLength
         {
             // For example, a ratio of 1.2 gives 1500 * 1.2 = 1800 units each side of centre.
-            get { return ScreenHaflLengthCriterion * ConfigManager.singleton.MyConfigData.ScreenRatio; }
+            get { return ScreenHalfLengthCriterion * ConfigManager.singleton.MyConfigData.ScreenRatio; }
         }
         public override string fileName
         {
@@ -85,9 +85,9 @@ namespace Client.UI
                 CloudItem item = m_listCloud[i];
                 // Type 1 moves 15 units per second and type 5 moves 35, so the cloud types drift
                 // at different speeds.
-                float delat = item.Type * 5 + 10;
+                float speed = item.Type * 5 + 10;
                 Vector3 pos = item.ListItem.CachedTransform.localPosition;
-                pos.x -= delat * Time.deltaTime;
+                pos.x -= speed * Time.deltaTime;
                 // The wrap bound is fixed at 1800 and does not follow ScreenHalfLength.
                 if (pos.x < -1800)
                 {

@@ -333,8 +333,8 @@ namespace Client.UI
 					}
 					else if (PluginToolWrapper.singleton.IsCrossAdPageReady())
 					{
-						PluginToolWrapper.singleton.ShowCrosssAdPage();
-						Debug.Log("PluginToolWrapper.singleton.ShowCrosssAdPage();");
+						PluginToolWrapper.singleton.ShowCrossAdPage();
+						Debug.Log("PluginToolWrapper.singleton.ShowCrossAdPage();");
 					}
 
 				}
@@ -342,8 +342,8 @@ namespace Client.UI
 				{
 					if (PluginToolWrapper.singleton.IsCrossAdPageReady())
 					{
-						PluginToolWrapper.singleton.ShowCrosssAdPage();
-						Debug.Log("PluginToolWrapper.singleton.ShowCrosssAdPage();");
+						PluginToolWrapper.singleton.ShowCrossAdPage();
+						Debug.Log("PluginToolWrapper.singleton.ShowCrossAdPage();");
 					}
 					else if (PluginToolWrapper.singleton.HasPreloadedInterstitial())
 					{

@@ -70,7 +70,7 @@ namespace Client.UI
         {
         }
 
-        public void AddSkillShow(EKillShowType eKillShowType)
+        public void AddKillShow(EKillShowType eKillShowType)
         {
             KillShow kKillShow = new KillShow();
             kKillShow.KillShowType = eKillShowType;

@@ -139,7 +139,7 @@ namespace norleTia.Platform
             return PluginTool.Singleton.IsCrossAdReady();
         }
 
-        public void ShowCrosssAdPage()
+        public void ShowCrossAdPage()
         {
             PluginTool.Singleton.ShowCrossAd();
         }
