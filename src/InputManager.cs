@@ -146,7 +146,6 @@ public class InputManager : Singleton<InputManager>
     /// </summary>
     public void OnDrop(XUIObjectBase uiObject)
     {
-        bool bEventProcessed = UIManager.singleton.IsEventProcessed;
         if (UIManager.singleton.CurrentTouchID == -2)
         {
             

@@ -228,8 +228,7 @@ namespace norleTia
                                 string[] strIds = value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string strId in strIds)
                                 {
-                                    int id_ = Convert.ToInt32(strId);
-                                    m_hashSetStepId.Add(id_);
+                                    m_hashSetStepId.Add(Convert.ToInt32(strId));
                                 }
                                 break;
 

@@ -136,8 +136,8 @@ namespace Client.Bullet
                     PlaneRole.singleton.OnBeKill(shotPlane);
                 }
             }
-            Vector3 v1 = bulletBehaviour.Direction;
-            BulletEffectController.singleton.ShotOnce(targetPlane.RealPos3D, v1);
+            BulletEffectController.singleton.ShotOnce(targetPlane.RealPos3D, bulletBehaviour.Direction);
+
             // The bullet is consumed by its first valid hit.
             DeleteBullet(bulletBehaviour);
         }

@@ -79,7 +79,8 @@ namespace Client.Bullet
                 return;
             }
             PlaneBase planeBase = global::Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
-            if (!(null == planeBase))
+            if (null != planeBase)
+
             {
                 planeBase.Del(behaviour);
             }
@@ -130,9 +131,8 @@ namespace Client.Bullet
                 }
             }
 
-            Vector3 vec2 = bulletBehaviour.Direction;
             // The shot is not returned to the pool here, so it keeps travelling after a hit.
-            global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, vec2);
+            global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, bulletBehaviour.Direction);
         }
 
         static string m_strBulletModelPath = "Model/Weapon/Bullet/ImpulseBullet";

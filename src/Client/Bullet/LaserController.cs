@@ -73,8 +73,8 @@ namespace Client.Bullet
                         }
                     }
 
-                    Vector3 vec2 = new Vector3(vec2Direction.x, vec2Direction.y, 0f);
-                    global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(plane.RealPos3D, vec2);
+                    global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(plane.RealPos3D, vec2Direction);
+
                 }
             }
             // The beam visual is spawned after damage is dealt. It only shows the shot.

@@ -114,8 +114,8 @@ namespace Client.Bullet
         {
             get
             {
-                Vector2 vec2Position = new Vector2(m_transformCached.localPosition.x, m_transformCached.localPosition.y);
-                return vec2Position;
+                return new Vector2(m_transformCached.localPosition.x, m_transformCached.localPosition.y);
+
             }
         }
         public uint TargetPlaneId { get; set; }

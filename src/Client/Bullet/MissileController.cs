@@ -64,7 +64,7 @@ namespace Client.Bullet
         public uint FindTargetPlane(Vector2 srcPos, Vector2 dir)
         {
             uint targetId = 0;
-            float fdistance = ShotDistance;
+
             List<PlaneBase> listTarget = global::Common.Singleton<PlaneManager>.singleton.ListAllPlane;
             for(int i = 0; i < listTarget.Count; i++)
             {
@@ -141,8 +141,8 @@ namespace Client.Bullet
                 }
             }
 
-            Vector3 vec2 = bulletBehaviour.Direction;
-            global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, vec2);
+            global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, bulletBehaviour.Direction);
+
             // Unlike the pulse shot, a missile is consumed by its first hit.
             DeleteBullet(bulletBehaviour);
         }

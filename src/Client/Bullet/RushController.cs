@@ -71,7 +71,8 @@ namespace Client.Bullet
                 return;
             }
             PlaneBase planeBase = global::Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
-            if (!(null == planeBase))
+            if (null != planeBase)
+
             {
                 planeBase.Del(behaviour);
             }

@@ -83,7 +83,8 @@ namespace Client.Bullet
         /// <summary>
         /// Drops z. Reads the local position, not the world position.
         /// </summary>
-        public Vector2 Pos { get { Vector2 v2 = new Vector2(m_transformCached.localPosition.x, m_transformCached.localPosition.y); return v2; } }
+        public Vector2 Pos { get { return new Vector2(m_transformCached.localPosition.x, m_transformCached.localPosition.y); } }
+
 
         /// <summary>
         /// Both lookups log an error but don't throw. A missing collider or sprite only means

@@ -110,11 +110,9 @@ namespace Client.Bullet
             }
 
             // 子弹特效，显示爆炸
-            var dir = bulletBehaviour.Direction;
-            Vector3 dir3 = new Vector3(dir.x, dir.y, 0);
             // The effect is placed at the beam's transform, which sits at the muzzle, not at the
             // point of contact.
-            BulletEffectController.singleton.ShotOnce(bulletBehaviour.TransformCached.position, dir3);
+            BulletEffectController.singleton.ShotOnce(bulletBehaviour.TransformCached.position, bulletBehaviour.Direction);
         }
 
         /// <summary>
@@ -149,7 +147,8 @@ namespace Client.Bullet
 
             // Adding the component runs its Awake at once, so the cached transform is ready when
             // the caller sets the position.
-            newOne = newObj.AddComponent<SuperLaserBehaviour>() as SuperLaserBehaviour;
+            newOne = newObj.AddComponent<SuperLaserBehaviour>();
+
 
             return newOne;
         }

@@ -67,8 +67,8 @@ namespace Client.GameMain
             GameObject objNewItem = UnityEngine.Object.Instantiate(bulletEffectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             Transform transformItem = objNewItem.transform;
             transformItem.localScale = Vector3.one;
-            BulletEffectBehaviour script = objNewItem.AddComponent<BulletEffectBehaviour>();
-            return script;
+            return objNewItem.AddComponent<BulletEffectBehaviour>();
+
         }
 
     }

@@ -62,8 +62,8 @@ namespace Client.GameMain
 			}
 			// Z is always 0; only x and y come from pos, and the position is local to the camera's
 			// parent.
-			Vector3 v = new Vector3(pos.x, pos.y, 0);
-			m_tranMainCamera.localPosition = v;
+			m_tranMainCamera.localPosition = new Vector3(pos.x, pos.y, 0);
+
 		}
 
 		public void SetSize(int size)

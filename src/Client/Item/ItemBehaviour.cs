@@ -172,8 +172,7 @@ namespace Client.Item
 		/// <param name="other"></param>
 		void OnTriggerEnter2D(Collider2D other)
 		{
-			GameObject goOther = other.gameObject;
-			PlaneBehaviour planeBehaviourOther = goOther.GetComponent<PlaneBehaviour>();
+			PlaneBehaviour planeBehaviourOther = other.gameObject.GetComponent<PlaneBehaviour>();
 			if (null == planeBehaviourOther)
 			{
 				return;

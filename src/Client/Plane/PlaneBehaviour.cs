@@ -57,7 +57,6 @@ namespace Client.Plane
         public IEnumerator PlayCrashAnim(Vector2 dir)
         {
             IsPlayCrashAnim = true;
-            Vector2 vOriDir = dir;
             float y = dir.y;
             float interval = 0.5f;
             for (int i = 0; i < 8; ++i)
@@ -175,8 +174,7 @@ namespace Client.Plane
         public IEnumerator DelaySetColor()
         {
             yield return new WaitForSeconds(0.2f);
-            Color col = new Color(1, 1, 1);
-            SetColor(col);
+            SetColor(new Color(1, 1, 1));
         }
 
         //飞机进度条
@@ -389,8 +387,6 @@ namespace Client.Plane
             if (m_plane.Id > another_plane.Id)
                 return;
             //硬直不扣血
-            int fHp = m_plane.Hp;
-            int nHp = another_plane.Hp;
             // The base hit is 25 HP scaled by nRatio percent. With the default of 100 that is 25;
             // two planes that both have Role false use 50 and take 12 each, because integer
             // division truncates 12.5.

@@ -74,8 +74,8 @@ namespace Client.Plane
             AI.SetRandomPos();
             AI.SetRandomDir();
 
-            string strName = Data.NameConfigMgr.singleton.GetRandomName();
-            AI.Name = strName;
+            AI.Name = Data.NameConfigMgr.singleton.GetRandomName();
+
             return AI;
         }
 

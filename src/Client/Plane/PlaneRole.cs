@@ -151,14 +151,14 @@ namespace Client.Plane
         {
             if (null != m_planeBase)
             {
-                bool bShot = m_planeBase.Shot();
-                if (bShot)
+                if (m_planeBase.Shot())
                 {
 
                     UI.DlgItemInfo.singleton.UpdateInfo(UI.DlgItemInfo.singleton.ItemId, m_planeBase.BulletCount);
                     // Items are enabled again once the super laser runs out of ammo. Picking it up
                     // disables them.
-                    if (UI.DlgItemInfo.singleton.ItemId == (long)Singleton<ItemManager>.singleton.SuperLaserID && m_planeBase.BulletCount == 0)
+                    if (UI.DlgItemInfo.singleton.ItemId == Singleton<ItemManager>
+.singleton.SuperLaserID && m_planeBase.BulletCount == 0)
                     {
                     	Singleton<ItemManager>.singleton.EnableItems(true);
                     }	

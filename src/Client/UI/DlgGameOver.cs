@@ -103,7 +103,7 @@ namespace Client.UI
 				// Experience within the current level as a fraction of what the level needs. For
 				// example, 30 of 120 gives 0.25. It stays 0 when no rank data exists or its Exp is
 				// 0.
-				percent = (float)expNum/ (float)(dataRank.Exp);
+				percent = (float)expNum/ dataRank.Exp;
 			}
 			
 			uiBehaviour.m_ProgressBar_Exp.value = percent;

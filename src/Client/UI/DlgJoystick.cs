@@ -89,9 +89,7 @@ namespace Client.UI
                     }
 
                     Vector2 pos = m_touchPosStart + d;
-                    Vector3 pos3 = new Vector3(pos.x, pos.y, 0);
-                    Vector3 pos30 = UIManager.singleton.UICamera.ScreenToWorldPoint(pos3);
-                    uiBehaviour.m_Sprite_Joy.CachedTransform.position = pos30;
+                    uiBehaviour.m_Sprite_Joy.CachedTransform.position = UIManager.singleton.UICamera.ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0));
                     // ChangeDirection is called every frame while pressed, including with a zero
                     // vector inside the dead zone.
                     PlaneRole.singleton.ChangeDirection(d);

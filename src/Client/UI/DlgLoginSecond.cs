@@ -126,7 +126,7 @@ namespace Client.UI
                     Texture mainTexture = uiPictureModel.MainTexture;
                     // Scale follows the loaded texture size, so SetTexture must come first. A 200
                     // by 100 texture becomes 160 by 80.
-                    uiPictureModel.CachedTransform.localScale = new Vector3((float)(mainTexture.width * kPlaneScale), (float)(mainTexture.height * kPlaneScale));
+                    uiPictureModel.CachedTransform.localScale = new Vector3(mainTexture.width * kPlaneScale, mainTexture.height * kPlaneScale);
 
                     IXUIPicture uiPictureModelMask = uiListItem.GetUIObject("Texture_PlaneMask") as IXUIPicture;
                     if (null != uiPictureModelMask)
@@ -138,7 +138,7 @@ namespace Client.UI
                         }
                         uiPictureModelMask.SetTexture(texturePath);
                         mainTexture = uiPictureModelMask.MainTexture;
-                        uiPictureModelMask.CachedTransform.localScale = new Vector3((float)(mainTexture.width * kPlaneScale), (float)(mainTexture.height * kPlaneScale));
+                        uiPictureModelMask.CachedTransform.localScale = new Vector3(mainTexture.width * kPlaneScale, mainTexture.height * kPlaneScale);
                     }
                 }
                 uiListItem.SetVisible("Sprite_Lock", !bIsCanUse);
@@ -207,8 +207,7 @@ namespace Client.UI
             }
             
             AudioManager.singleton.Play(ConfigManager.singleton.MyConfigData.Music_Btn);
-            string name = UserOptions.Singleton.UserId;
-            PlaneRole.singleton.Name = name;
+            PlaneRole.singleton.Name = UserOptions.Singleton.UserId;
             ClientMain.singleton.ChangeGameState(EnumGameState.EGS_GAMEMAIN);
             return true;
         }
