@@ -61,8 +61,8 @@ public class InputManager : Singleton<InputManager>
         }
         else if (Input.GetKeyDown(KeyCode.J))
         {
-            // The player's plane is passed as both source and target of effect 11.
-            EffectManager.singleton.PlayEffect(11, PlaneRole.singleton.PlaneBase, PlaneRole.singleton.PlaneBase);
+            // The player's plane is passed as both source and target of the double-kill effect.
+            EffectManager.singleton.PlayEffect((int)EKillShowType.eKillShowType_DoubleKill, PlaneRole.singleton.PlaneBase, PlaneRole.singleton.PlaneBase);
         }
         // Mouse handling runs only on Windows platforms.
         if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.WindowsEditor ||

@@ -12,7 +12,7 @@ namespace Client.Bullet
         {
             get
             {
-                return 105;
+                return (uint)Game.DataItem.DataItem_ID.BOMB;
             }
         }
 

@@ -31,7 +31,7 @@ namespace Client.Bullet
         {
             get
             {
-                return 101;
+                return (uint)Game.DataItem.DataItem_ID.BULLET;
             }
         }
 

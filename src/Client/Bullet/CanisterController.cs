@@ -12,7 +12,7 @@ namespace Client.Bullet
         {
             get
             {
-                return 104;
+                return (uint)Game.DataItem.DataItem_ID.CANISTER;
             }
         }
 

@@ -14,7 +14,7 @@ namespace Client.Bullet
     {
         public override uint TypeId
         {
-            get { return 106; }
+            get { return (uint)Game.DataItem.DataItem_ID.IMPULSE; }
         }
         public override bool IsNeedDiscard
         {

@@ -14,7 +14,7 @@ namespace Client.Bullet
     {
         public override uint TypeId
         {
-            get { return 103; }
+            get { return (uint)Game.DataItem.DataItem_ID.LASER; }
         }
         public override bool IsNeedDiscard
         {

@@ -14,7 +14,7 @@ namespace Client.Bullet
     {
         public override uint TypeId
         {
-            get { return 107; }
+            get { return (uint)Game.DataItem.DataItem_ID.SUPERLASER; }
         }
 
         public override bool IsNeedDiscard

@@ -41,7 +41,7 @@ namespace Client.Item
 
         public uint SuperLaserID
         {
-            get { return 107u; }
+            get { return (uint)DataItem.DataItem_ID.SUPERLASER; }
         }
 
         public void Update()
@@ -153,12 +153,10 @@ namespace Client.Item
         public void CreateNewItem(uint unTypeId, Vector2 localPos, Vector2 dir)
         {
             // Type 101 never becomes an item.
-            if (unTypeId == 101)
+            if (unTypeId == (uint)DataItem.DataItem_ID.BULLET)
                 return;
-            uint MaxSuperLaser = 107u;
-            // Same value as SuperLaserID; only one laser item may exist until Update clears the
-            // flag.
-            if (unTypeId == MaxSuperLaser)
+            // Only one laser item may exist until Update clears the flag.
+            if (unTypeId == SuperLaserID)
             {
                 if (!m_hasSuperLaser)
                 {

@@ -10,6 +10,7 @@ using Effect;
 using Game;
 using Config;
 using norleTia.Audio;
+using Client.Common;
 
 namespace Client.Plane
 {
@@ -272,14 +273,14 @@ namespace Client.Plane
             for (int i = 0; i < listPlanes.Count; ++i)
             {
                 var data = listPlanes[i];
-                if (data.Unlocktype == 0) //根据level来解锁
+                if (data.Unlocktype == (int)EnumPlaneUnlockType.Kill) //根据level来解锁
                 {
                     if (data.Rank <= nRoleLevel)
                     {
                         listCanUse.Add(data.Id);
                     }
                 }
-                else if (data.Unlocktype == 1) //邀请好友解锁
+                else if (data.Unlocktype == (int)EnumPlaneUnlockType.Share) //邀请好友解锁
                 {
                     if (norleTia.UserOptions.Singleton.HasInvitedByFB)
                     {

@@ -11,6 +11,7 @@ using Config;
 using GameAnalyticsSDK;
 using Game;
 using Utility.Export;
+using Client.Common;
 
 namespace Client.UI
 {
@@ -177,11 +178,11 @@ namespace Client.UI
 				{
 					// Unlocktype 0 shows the level needed, with the number in red. Unlocktype 1
 					// asks the player to share. Unlocked planes show their name instead.
-					if (dataPlane.Unlocktype == 0)
+					if (dataPlane.Unlocktype == (int)EnumPlaneUnlockType.Kill)
 					{
 						levelInfo = string.Format("Lv.[ff0000]{0}", dataPlane.Rank);
 					}
-					else if (dataPlane.Unlocktype == 1)
+					else if (dataPlane.Unlocktype == (int)EnumPlaneUnlockType.Share)
 					{
 						levelInfo = "Share to unlock!";
 					}
@@ -298,7 +299,7 @@ namespace Client.UI
 			uiBehaviour.m_Button_Play.SetVisible(bCanUse);
 
 			DataPlane dataPlane = DataPlaneManager.Instance.GetDataById((int)uiListItem.id);
-			if (!bCanUse && dataPlane != null && dataPlane.Unlocktype == 1)
+			if (!bCanUse && dataPlane != null && dataPlane.Unlocktype == (int)EnumPlaneUnlockType.Share)
 			{
 				uiBehaviour.m_Button_Unlock.SetVisible(true);
 			}
