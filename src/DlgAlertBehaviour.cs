@@ -2,7 +2,7 @@ using UnityEngine;
 using Client.UI;
 using Client.UI.UICommon;
 
-public class DlgAlertBehaviour : DlgBehaviourBase //.cs
+public class DlgAlertBehaviour : DlgBehaviourBase
 {
 	/// <summary>
 	/// A widget missing from the layout is logged and replaced with one from

@@ -78,7 +78,7 @@ public class InputManager : Singleton<InputManager>
     /// </summary>
     void OnUpdateMouse()
     {
-        // Requires a main camera and the IN_GAME state; otherwise mouse input is ignored.
+        // Requires a main camera and the EGS_GAMEMAIN state; otherwise mouse input is ignored.
         if (null == Camera.main || ClientMain.singleton.EGameState!= Client.Common.EnumGameState.EGS_GAMEMAIN) return;
         if (!UIManager.singleton.IsAnyTouchInUI)
         {

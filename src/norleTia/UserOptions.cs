@@ -125,7 +125,7 @@ namespace norleTia
             XmlElement element2 = xmlDoc.CreateElement("element");
             element2.SetAttribute("id", "mutesound");
             // Booleans are stored as 1 or 0, which the loader reads back as nonzero for true.
-            element2.SetAttribute("value", m_bMuteSound ? 1.ToString() : 0.ToString());
+            element2.SetAttribute("value", m_bMuteSound ? "1" : "0");
             root.AppendChild(element2);
             XmlElement element3 = xmlDoc.CreateElement("element");
             element3.SetAttribute("id", "exp");
@@ -147,7 +147,7 @@ namespace norleTia
             root.AppendChild(element6);
             XmlElement element7 = xmlDoc.CreateElement("element");
             element7.SetAttribute("id", "hasinvitedbyfb");
-            element7.SetAttribute("value", m_bHasInvitedByFB ? 1.ToString() : 0.ToString());
+            element7.SetAttribute("value", m_bHasInvitedByFB ? "1" : "0");
             root.AppendChild(element7);
             XmlElement element8 = xmlDoc.CreateElement("element");
             element8.SetAttribute("id", "stepids");

@@ -25,7 +25,7 @@ namespace Client.Item
 			set { m_fSpeed = value; }
 		}
 
-		private Vector2 m_vec2Direction = Vector3.up;
+		private Vector2 m_vec2Direction = Vector2.up;
 		/// <summary>
 		/// 方向
 		/// </summary>

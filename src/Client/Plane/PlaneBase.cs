@@ -291,7 +291,7 @@ namespace Client.Plane
                     return m_weaponControl.TypeId;
                 }
                 // With no weapon controller the plane reports the plain bullet type.
-                return (uint)Game.DataItem.DataItem_ID.BULLET; ;
+                return (uint)Game.DataItem.DataItem_ID.BULLET;
             }
         }
 

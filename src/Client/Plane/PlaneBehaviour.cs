@@ -326,9 +326,6 @@ namespace Client.Plane
 
         public void PlayAnim(EnumAnimType eAnimType, bool bLoop)
         {
-            if (null == m_xuiSprite)
-            {                
-            }
         }
 
         public void FadeIn()

@@ -6,7 +6,7 @@ namespace Client.Scene
     /// <summary>
     /// 场景管理
     /// </summary>
-    class SceneManager : Singleton<SceneManager>, IDisposable //.cs
+    class SceneManager : Singleton<SceneManager>, IDisposable
     {
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Client.Scene
     /// <summary>
     /// 生成敌机
     /// </summary>
-    class SceneStepEnemyBorn : SceneStepBase  //.cs
+    class SceneStepEnemyBorn : SceneStepBase
     {
         public int EnemyTypeId { get; set; }
 

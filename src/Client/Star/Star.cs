@@ -9,7 +9,7 @@ using Client.Plane;
 
 namespace Client.Star
 {
-	class StarBehaviour : MonoBehaviour //.cs
+	class StarBehaviour : MonoBehaviour
 	{
 		/// <summary>
 		/// 物品位置
@@ -91,7 +91,7 @@ namespace Client.Star
 		}
 	}
 
-	class StarManager : Singleton<StarManager> //.cs
+	class StarManager : Singleton<StarManager>
 	{
 		private string m_strStarModelPath = @"Model/Star/Star";
 

@@ -4,7 +4,7 @@ using Client.UI.UICommon;
 
 namespace Client.UI
 {
-    public class DlgAlert : DlgBase<DlgAlert, DlgAlertBehaviour> //.cs
+    public class DlgAlert : DlgBase<DlgAlert, DlgAlertBehaviour>
     {
         /// <summary>
         /// Overridden to true here. DlgAnchor keeps the DlgBase value.

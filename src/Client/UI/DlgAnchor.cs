@@ -8,7 +8,7 @@ using Client.Plane;
 
 namespace Client.UI
 {
-	public class DlgAnchor : DlgBase<DlgAnchor, DlgAnchorBehaviour> //.cs
+	public class DlgAnchor : DlgBase<DlgAnchor, DlgAnchorBehaviour>
 	{
 		public override string fileName
 		{

@@ -85,9 +85,7 @@ namespace Client.UI
         base.Update();
         // With no list item nothing is drawn or dequeued, so the queue keeps growing.
         IXUIListItem item = uiBehaviour.m_List_Show.GetItemByIndex(0);
-        if (item == null)
-        {
-        }else
+        if (item != null)
         {
             if (m_queue.Count == 0)
             {

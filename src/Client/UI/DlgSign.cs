@@ -63,7 +63,7 @@ namespace Client.UI
                     // Off screen the icon shrinks with distance from the origin: 500 over the
                     // distance, square root, clamped to 0.7 to 1. At 2000 units that is 0.5,
                     // clamped to 0.7. At the origin the division gives infinity, clamped to 1.
-                    float fScale = 500f / (plane.Pos - Vector2.zero).magnitude;
+                    float fScale = 500f / plane.Pos.magnitude;
                     fScale = Mathf.Sqrt(fScale);
                     fScale = Mathf.Clamp(fScale, 0.7f, 1f);
                     v3ViewportPoint.x = Mathf.Clamp(v3ViewportPoint.x, 0.03f, 0.97f);
@@ -86,10 +86,7 @@ namespace Client.UI
             {
                 uiBehaviour.m_Sprite_Skiller.SetVisible(false);
             }
-            else if (plane.Role)
-            {
-            }
-            else
+            else if (!plane.Role)
             {
                 uiBehaviour.m_Sprite_Skiller.SetVisible(true);
                 Vector3 v3WorldPoint = plane.RealPos3D;
@@ -108,7 +105,7 @@ namespace Client.UI
                 }
                 else
                 {
-                    float fScale = 500f / (plane.Pos - Vector2.zero).magnitude;
+                    float fScale = 500f / plane.Pos.magnitude;
                     fScale = Mathf.Sqrt(fScale);
                     fScale = Mathf.Clamp(fScale, 0.7f, 1f);
                     v3ViewportPoint.x = Mathf.Clamp(v3ViewportPoint.x, 0.03f, 0.97f);
