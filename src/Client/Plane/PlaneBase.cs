@@ -745,15 +745,15 @@ namespace Client.Plane
 
                     //俯冲
                     Vector2 dir = m_vec2ModelShowDir.normalized;
-                    float falseDeflect = 0f;
+                    float pitchAngle = 0f;
                     // Measures against the nearer horizontal axis, so the angle is how steeply the
                     // nose points away from level, from 0 to 90.
-                    if (dir.x < 0) falseDeflect = Vector2.Angle(m_vec2ModelShowDir, -Vector2.right);
-                    else falseDeflect = Vector2.Angle(m_vec2ModelShowDir, Vector2.right);
+                    if (dir.x < 0) pitchAngle = Vector2.Angle(m_vec2ModelShowDir, -Vector2.right);
+                    else pitchAngle = Vector2.Angle(m_vec2ModelShowDir, Vector2.right);
 
                     // A dive is a downward heading steeper than 30 degrees held for more than one
                     // second.
-                    if (dir.y < 0 && falseDeflect > 30f)
+                    if (dir.y < 0 && pitchAngle > 30f)
                     {
                         m_fDiveDuration += Time.deltaTime;
                         //俯冲执行
