@@ -12,8 +12,7 @@ public class DlgGameOverBehaviour : DlgBehaviourBase
 	public override void Init()
     {
         base.Init();
-        this.waitForText
- = GetUIObject("Panel/Label_WaitForAds") as IXUILabel;
+        this.waitForText = GetUIObject("Panel/Label_WaitForAds") as IXUILabel;
         if (null == this.waitForText)
         {
             Debug.Log("Panel/Label_WaitForAds is null!");

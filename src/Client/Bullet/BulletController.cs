@@ -137,7 +137,6 @@ namespace Client.Bullet
                 }
             }
             BulletEffectController.singleton.ShotOnce(targetPlane.RealPos3D, bulletBehaviour.Direction);
-
             // The bullet is consumed by its first valid hit.
             DeleteBullet(bulletBehaviour);
         }

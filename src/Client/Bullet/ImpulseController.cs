@@ -80,7 +80,6 @@ namespace Client.Bullet
             }
             PlaneBase planeBase = global::Common.Singleton<PlaneManager>.singleton.GetPlane(behaviour.PlaneId);
             if (null != planeBase)
-
             {
                 planeBase.Del(behaviour);
             }

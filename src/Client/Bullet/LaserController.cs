@@ -74,7 +74,6 @@ namespace Client.Bullet
                     }
 
                     global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(plane.RealPos3D, vec2Direction);
-
                 }
             }
             // The beam visual is spawned after damage is dealt. It only shows the shot.

@@ -115,7 +115,6 @@ namespace Client.Bullet
             get
             {
                 return new Vector2(m_transformCached.localPosition.x, m_transformCached.localPosition.y);
-
             }
         }
         public uint TargetPlaneId { get; set; }

@@ -64,7 +64,6 @@ namespace Client.Bullet
         public uint FindTargetPlane(Vector2 srcPos, Vector2 dir)
         {
             uint targetId = 0;
-
             List<PlaneBase> listTarget = global::Common.Singleton<PlaneManager>.singleton.ListAllPlane;
             for(int i = 0; i < listTarget.Count; i++)
             {
@@ -142,7 +141,6 @@ namespace Client.Bullet
             }
 
             global::Common.Singleton<BulletEffectController>.singleton.ShotOnce(bulletBehaviour.TransformCached.position, bulletBehaviour.Direction);
-
             // Unlike the pulse shot, a missile is consumed by its first hit.
             DeleteBullet(bulletBehaviour);
         }

@@ -85,7 +85,6 @@ namespace Client.Bullet
         /// </summary>
         public Vector2 Pos { get { return new Vector2(m_transformCached.localPosition.x, m_transformCached.localPosition.y); } }
 
-
         /// <summary>
         /// Both lookups log an error but don't throw. A missing collider or sprite only means
         /// Distance skips resizing that part.

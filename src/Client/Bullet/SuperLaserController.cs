@@ -149,7 +149,6 @@ namespace Client.Bullet
             // the caller sets the position.
             newOne = newObj.AddComponent<SuperLaserBehaviour>();
 
-
             return newOne;
         }
 

@@ -68,7 +68,6 @@ namespace Client.GameMain
             Transform transformItem = objNewItem.transform;
             transformItem.localScale = Vector3.one;
             return objNewItem.AddComponent<BulletEffectBehaviour>();
-
         }
 
     }

@@ -63,7 +63,6 @@ namespace Client.GameMain
 			// Z is always 0; only x and y come from pos, and the position is local to the camera's
 			// parent.
 			m_tranMainCamera.localPosition = new Vector3(pos.x, pos.y, 0);
-
 		}
 
 		public void SetSize(int size)

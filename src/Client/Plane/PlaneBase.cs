@@ -797,8 +797,7 @@ namespace Client.Plane
 
                 SetPosition(pos);
 
-                float ratioView
- = Mathf.Max(ConfigManager.singleton.MyConfigData.ScreenRatio - 1, 0f);
+                float ratioView = Mathf.Max(ConfigManager.singleton.MyConfigData.ScreenRatio - 1, 0f);
                 if (Pos.x < -DlgBackGround.singleton.ScreenHalfLength || Pos.x > DlgBackGround.singleton.ScreenHalfLength
                     || Pos.y > (1280 + ratioView * DlgBackGround.singleton.ScreenHalfLengthCriterion))
                 {

@@ -75,7 +75,6 @@ namespace Client.Plane
             AI.SetRandomDir();
 
             AI.Name = Data.NameConfigMgr.singleton.GetRandomName();
-
             return AI;
         }
 

@@ -158,8 +158,7 @@ namespace Client.Plane
                     UI.DlgItemInfo.singleton.UpdateInfo(UI.DlgItemInfo.singleton.ItemId, m_planeBase.BulletCount);
                     // Items are enabled again once the super laser runs out of ammo. Picking it up
                     // disables them.
-                    if (UI.DlgItemInfo.singleton.ItemId == Singleton<ItemManager>
-.singleton.SuperLaserID && m_planeBase.BulletCount == 0)
+                    if (UI.DlgItemInfo.singleton.ItemId == Singleton<ItemManager>.singleton.SuperLaserID && m_planeBase.BulletCount == 0)
                     {
                     	Singleton<ItemManager>.singleton.EnableItems(true);
                     }	
